@@ -1,0 +1,29 @@
+// Stands in for the Unity engine: GL (immediate-mode drawing calls that draw nothing).
+namespace UnityEngine
+{
+	public static class GL
+	{
+		public const int TRIANGLES = 4;
+		public const int TRIANGLE_STRIP = 5;
+		public const int QUADS = 7;
+		public const int LINES = 1;
+
+		public static void Begin(int mode) { }
+		public static void End() { }
+		public static void Vertex3(float x, float y, float z) { }
+		public static void Vertex(Vector3 v) { }
+		public static void TexCoord(Vector3 v) { }
+		public static void TexCoord2(float x, float y) { }
+		public static void TexCoord3(float x, float y, float z) { }
+		public static void Color(Color c) { }
+		public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
+		public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor, float depth) { }
+		public static void LoadOrtho() { }
+		public static void LoadIdentity() { }
+		public static void PushMatrix() { }
+		public static void PopMatrix() { }
+		public static void MultMatrix(Matrix4x4 m) { }
+		public static void LoadProjectionMatrix(Matrix4x4 m) { }
+		public static void Viewport(Rect pixelRect) { }
+	}
+}
