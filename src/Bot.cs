@@ -397,7 +397,7 @@ public class Bot : MonoBehaviour {
 		// Keeps a fresh target for at least 0.2 s so it does not retarget every decision.
 		if (playerAgent.HasTarget && playerAgent.TimeOnTarget < 0.2f) { return; }
 		
-		playerAgent.SetTargetBall(ball);
+		playerAgent.SetTargetBall(ball, null);
 	}
 	
 	

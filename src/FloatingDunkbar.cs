@@ -128,7 +128,7 @@ public class FloatingDunkBar : SingletonScript<FloatingDunkBar> {
 			// order: type, time, player number, then 1 or 0 for a score.
 			if (MultiplayerGameManager.i.multiplayerGame && shootingPlayer.ManageNetworkPlayer()) {
 				ByteStream byteStream = new ByteStream();
-				byteStream.Serialize((int)MultiplayerPacket.PlayerStopDunkBar);
+				byteStream.Serialize((int)PacketType.DUNK_RELEASE);
 				byteStream.Serialize(NetworkTime.Time());
 				byteStream.Serialize(shootingPlayer.PlayerNum);
 				byteStream.Serialize(willScore ? 1 : 0);

@@ -479,7 +479,7 @@ public partial class GameCamera : SingletonScript<GameCamera> {
         // In shootout, only the main player's shots move the camera.
         if (SingletonScript<GameManager>.i.ShootoutGame && player != PlayerManager.i.MainPlayer) return;
         
-        if (shotType == ShotType.Shot) {
+        if (shotType == ShotType.Normal) {
             if (PlayerManager.i.MainPlayer == player && firstPersonView) {
                 SetFOV(46f);
                 FollowTransform = Utilityx.FindTransform(player.transform, "shoulder view");
@@ -552,7 +552,7 @@ public partial class GameCamera : SingletonScript<GameCamera> {
             return firstPersonFOV;
         }
 
-        if (SingletonScript<GameManager>.i.GameType == GameManager.Type.Basic) {
+        if (SingletonScript<GameManager>.i.GameType == GameType.Arcade) {
             if (useAltView) {
                 return mainAltFOV;
             } else {

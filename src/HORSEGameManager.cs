@@ -166,7 +166,7 @@ public class HORSEGameManager : SingletonScript<HORSEGameManager>
 				// Only the player whose round just ended sends this packet, so the peer learns the
 				// round is over without a duplicate message from both sides.
 				ByteStream packet = new ByteStream();
-				packet.Serialize(9);
+				packet.Serialize((int)PacketType.END_ROUND);
 				MultiplayerManager.SendPacket(packet.Bytes, true);
 			}
 			
@@ -194,8 +194,8 @@ public class HORSEGameManager : SingletonScript<HORSEGameManager>
 				{
 					SingletonScript<GameManager>.i.EndGame(EndGameType.FinishedHotspots, SingletonScript<PlayerManager>.i.MainPlayer);
 					ByteStream packet = new ByteStream();
-					packet.Serialize(25);
-					packet.Serialize(2);
+					packet.Serialize((int)PacketType.GAME_END);
+					packet.Serialize((int)EndGameType.FinishedHotspots);
 					MultiplayerManager.SendPacket(packet.Bytes, true);
 				}
 				else

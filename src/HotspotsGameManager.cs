@@ -311,7 +311,7 @@ public class HotspotsGameManager : SingletonScript<HotspotsGameManager>
             if (SingletonScript<MultiplayerGameManager>.i.multiplayerGame && CurrentActivePlayer()==SingletonScript<PlayerManager>.i.MainPlayer) {
                 // Send the end of round alert
                 ByteStream packet = new ByteStream();
-                packet.Serialize((byte)(Packet.Type.HotspotsRoundDone));
+                packet.Serialize((int)PacketType.END_ROUND);
                 MultiplayerManager.SendPacket(packet.Bytes,true);
             }
 
@@ -337,7 +337,7 @@ public class HotspotsGameManager : SingletonScript<HotspotsGameManager>
                     //End the game!
                     SingletonScript<GameManager>.i.EndGame(EndGameType.FinishedHotspots,SingletonScript<PlayerManager>.i.MainPlayer);
                     ByteStream packet = new ByteStream();
-                    packet.Serialize((byte)(Packet.Type.HotspotsEndGameRequest));
+                    packet.Serialize((int)PacketType.GAME_END);
                     packet.Serialize((int)EndGameType.FinishedHotspots);
                     MultiplayerManager.SendPacket(packet.Bytes,true);
                 } else {

@@ -15,7 +15,7 @@ public class PlayerRing : MonoBehaviour
         {
             Destroy(gameObject);
         }
-        else if (SingletonScript<GameManager>.i.GameType != GameType.Normal)
+        else if (SingletonScript<GameManager>.i.GameType != GameType.Arcade)
         {
             Destroy(gameObject);
         }

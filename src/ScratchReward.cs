@@ -33,7 +33,7 @@ public class ScratchReward : MonoBehaviour
 		transform.localRotation = Quaternion.Euler(90,180,0);
 		switch (type)
 		{
-			case (ScratchRewardType.Money):
+			case (ScratchRewardType.Coins):
 			{
 				text.Text = number.ToString();
 				break;
@@ -104,7 +104,7 @@ public class ScratchReward : MonoBehaviour
 	{
 		switch (type)
 		{
-			case (ScratchRewardType.Money):
+			case (ScratchRewardType.Coins):
 			{
 				SingletonScript<CurrencyManager>.i.Give(number);
 				break;

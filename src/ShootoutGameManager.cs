@@ -102,7 +102,7 @@ public class ShootoutGameManager : SingletonScript<ShootoutGameManager> {
 			
 			if ( MultiplayerGameManager.i.multiplayerGame ) {
 				ByteStream packet = new ByteStream();
-				packet.Serialize( 12 );
+				packet.Serialize( (int)PacketType.SHOOTING_SPOT );
 				packet.Serialize( spotNum );
 				MultiplayerManager.SendPacket( packet.Bytes, true );
 			}

@@ -180,7 +180,7 @@ public class UIButton : MonoBehaviour
 				// otherwise Unity reports an error.
 				target.SendMessage(messageName, this, SendMessageOptions.RequireReceiver);
 			}
-			if(buttonCrumb)
+			if(buttonCrumb != null)
 				buttonCrumb.Play();
 		}
 		// Sent on every release, with finished telling a click from a cancel.

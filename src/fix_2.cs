@@ -843,9 +843,9 @@ void Reset() {
       } else {
         winnersName = opponentName;
       }
-      winType = winner == PlayerManager.i.MainPlayer ? WinType.Won : WinType.Lost;
+      winType = winner == PlayerManager.i.MainPlayer ? WinType.Win : WinType.Lose;
     } else if(endReason == EndGameType.FinishedHotspots || endReason == EndGameType.FinishedAroundTheWorld || endReason == EndGameType.FinishedShootout) {
-      winType = CourtManager.i.OurScore() > CourtManager.i.OpponentScore() ? WinType.Won : WinType.Lost;
+      winType = CourtManager.i.OurScore() > CourtManager.i.OpponentScore() ? WinType.Win : WinType.Lose;
       if(CourtManager.i.OurScore() == CourtManager.i.OpponentScore()) {
        winType = WinType.Draw;
      }

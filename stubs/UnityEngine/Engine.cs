@@ -111,6 +111,9 @@ namespace UnityEngine
 			Input.Reset();
 			PlayerPrefs.Reload();
 			Physics.Reset();
+			RenderSettings.Reset();
+			AudioListener.Reset();
+			RenderTexture.active = null;
 		}
 		#endregion
 

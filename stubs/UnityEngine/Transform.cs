@@ -43,8 +43,12 @@ namespace UnityEngine
 			if (m_Parent != null) m_Parent.m_Children.Remove(this);
 			m_Parent = p;
 			if (p != null) p.m_Children.Add(this);
-			gameObject.m_IsAsset = p != null ? p.gameObject.m_IsAsset : Engine.BuildingAsset && gameObject.m_IsAsset;
-			foreach (Transform c in m_Children) c.SetParentRaw(this);
+			SetAsset(p != null ? p.gameObject.m_IsAsset : Engine.BuildingAsset && gameObject.m_IsAsset);
+		}
+		void SetAsset(bool asset)
+		{
+			gameObject.m_IsAsset = asset;
+			foreach (Transform c in m_Children) c.SetAsset(asset);
 		}
 		public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
 		public int childCount { get { return m_Children.Count; } }
