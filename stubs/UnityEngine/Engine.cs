@@ -16,9 +16,7 @@ namespace UnityEngine
 		static readonly List<string> s_SceneOrder = new List<string>();
 		static readonly Dictionary<string, Object> s_Resources = new Dictionary<string, Object>();
 		static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
-		static readonly List<GameObject> s_PendingObjects = new List<GameObject>();
-		static readonly List<Component> s_PendingComponents = new List<Component>();
-		static int s_Loading;
+		static readonly Stack<List<Object>> s_Pending = new Stack<List<Object>>();
 		static int s_Asset;
 		static float s_FixedAccumulator;
 		static string s_PendingLevel;
@@ -80,7 +78,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>While the returned scope is open, new objects wait to be woken (Awake, OnEnable) until it closes, as in a scene load.</summary>
-		public static IDisposable Loading() { s_Loading++; return new LoadingScope(); }
+		public static IDisposable Loading() { s_Pending.Push(new List<Object>()); return new LoadingScope(); }
 		sealed class LoadingScope : IDisposable
 		{
 			bool m_Done;
@@ -88,15 +86,21 @@ namespace UnityEngine
 			{
 				if (m_Done) return;
 				m_Done = true;
-				if (--s_Loading > 0) return;
 				List<Component> wake = new List<Component>();
-				foreach (GameObject go in s_PendingObjects) wake.AddRange(go.m_Components);
-				wake.AddRange(s_PendingComponents);
-				s_PendingObjects.Clear();
-				s_PendingComponents.Clear();
+				foreach (Object o in s_Pending.Pop())
+				{
+					if (o is GameObject) wake.AddRange(((GameObject)o).m_Components);
+					else wake.Add((Component)o);
+				}
 				foreach (Component c in wake)
 					if (c is MonoBehaviour) Activate((MonoBehaviour)c);
 			}
+		}
+		static bool Deferring(Object o)
+		{
+			if (s_Pending.Count == 0) return false;
+			if (!s_Pending.Peek().Contains(o)) s_Pending.Peek().Add(o);
+			return true;
 		}
 
 		/// <summary>Destroys every object, asset and pending call, and resets time and input (for tests).</summary>
@@ -104,8 +108,8 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in s_Objects.ToArray()) if (go.transform.parent == null && !go.m_Destroyed) DestroyNow(go);
 			s_Objects.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_Destroys.Clear(); s_Resources.Clear();
-			s_PendingObjects.Clear(); s_PendingComponents.Clear();
-			s_Loading = 0; s_Asset = 0; s_FixedAccumulator = 0; s_PendingLevel = null;
+			s_Pending.Clear();
+			s_Asset = 0; s_FixedAccumulator = 0; s_PendingLevel = null;
 			QuitRequested = false; Exceptions = 0; LastOpenedURL = null;
 			Time.Reset();
 			Input.Reset();
@@ -121,7 +125,7 @@ namespace UnityEngine
 		internal static void Register(GameObject go)
 		{
 			s_Objects.Add(go);
-			if (s_Loading > 0 && !go.m_IsAsset) s_PendingObjects.Add(go);
+			if (!go.m_IsAsset) Deferring(go);
 		}
 		internal static IEnumerable<GameObject> AllGameObjects()
 		{
@@ -163,7 +167,7 @@ namespace UnityEngine
 		#region Lifecycle
 		internal static void ComponentAdded(Component c)
 		{
-			if (s_Loading > 0) { s_PendingComponents.Add(c); return; }
+			if (c.gameObject.m_IsAsset || Deferring(c)) return;
 			if (c is MonoBehaviour) Activate((MonoBehaviour)c);
 		}
 
@@ -190,12 +194,12 @@ namespace UnityEngine
 
 		internal static void ActiveChanged(GameObject go, bool active)
 		{
-			if (s_Loading > 0 && active) { if (!s_PendingObjects.Contains(go)) s_PendingObjects.Add(go); }
+			bool defer = active && Deferring(go);
 			foreach (Component c in go.m_Components.ToArray())
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb == null || mb.m_Destroyed) continue;
-				if (active) { if (s_Loading == 0) Activate(mb); }
+				if (active) { if (!defer) Activate(mb); }
 				else
 				{
 					Deactivate(mb);
@@ -209,7 +213,7 @@ namespace UnityEngine
 		internal static void EnabledChanged(Behaviour b)
 		{
 			MonoBehaviour mb = b as MonoBehaviour;
-			if (mb == null || s_Loading > 0) return;
+			if (mb == null || s_Pending.Count > 0 && s_Pending.Peek().Contains(mb.gameObject)) return;
 			if (b.m_Enabled) Activate(mb);
 			else Deactivate(mb);
 		}
