@@ -73,6 +73,7 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			Component c = (Component)Activator.CreateInstance(type, true);
+			ObjectCopier.InitSerialized(c, 0);
 			AttachComponent(c);
 			Engine.ComponentAdded(c);
 			return c;

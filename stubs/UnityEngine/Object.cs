@@ -169,6 +169,30 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Gives a new script's serialized fields the values Unity's serializer gives them: empty strings, arrays and lists, and new instances of serializable classes.</summary>
+		internal static void InitSerialized(object obj, int depth)
+		{
+			for (Type t = obj.GetType(); t != null && t != typeof(object) && !IsBookkeeping(t); t = t.BaseType)
+			{
+				if (t.Assembly == s_EngineAssembly) return;
+				foreach (FieldInfo f in t.GetFields(Fields))
+				{
+					if (f.IsInitOnly || f.IsLiteral || !IsSerialized(f) || f.GetValue(obj) != null) continue;
+					Type ft = f.FieldType;
+					object v = null;
+					if (ft == typeof(string)) v = "";
+					else if (ft.IsArray) v = Array.CreateInstance(ft.GetElementType(), 0);
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(ft);
+					else if (!typeof(Object).IsAssignableFrom(ft) && !ft.IsValueType && depth < 4 && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+					{
+						v = Activator.CreateInstance(ft, true);
+						InitSerialized(v, depth + 1);
+					}
+					if (v != null) f.SetValue(obj, v);
+				}
+			}
+		}
+
 		static bool IsSerialized(FieldInfo f)
 		{
 			if (f.IsNotSerialized) return false;
