@@ -105,8 +105,9 @@ public class UIManager : SingletonScript<UIManager> {
 	}
 	
 	/// <summary>
-	/// The end of a game: the HUD goes and the returned Coroutine ends once it is out of the way,
-	/// so the caller can bring on the end screens.
+	/// The end of a game: the HUD goes, then the leveling screen fills by the game's score, and the
+	/// returned Coroutine ends once the player has continued, so the caller can bring on the end
+	/// screens.
 	/// </summary>
 	public Coroutine EndGame() {
 		return StartCoroutine(EndGameHelper());
@@ -120,6 +121,10 @@ public class UIManager : SingletonScript<UIManager> {
 		HideAll();
 		// The header's slide-out takes 0.5 s.
 		yield return new WaitForSeconds(0.5f);
+		
+		if (SingletonScript<LevelingScreen>.Exists() && !SingletonScript<GameManager>.i.TutorialGame) {
+			yield return LevelingScreen.i.Show(SingletonScript<GameManager>.i.LevelForScore(CourtManager.i.OurScore()));
+		}
 	}
 	
 	#endregion
