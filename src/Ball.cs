@@ -40,7 +40,7 @@ public class Ball : MonoBehaviour {
 	public Collider mainCollider;
 	
 	/// <summary>
-	/// The trigger that meets players (pickup, block, interception) and the score trigger.
+	/// The trigger that meets players (pickup, interception of a pass) and the score trigger.
 	/// </summary>
 	public Collider triggerCollider;
 	
