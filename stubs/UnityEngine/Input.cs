@@ -49,7 +49,7 @@ namespace UnityEngine
 		#region Feeding
 		internal static void FeedTouchDown(Vector2 p) { s_FedDown = true; s_FingerDown = true; s_FedPosition = p; }
 		internal static void FeedTouchMove(Vector2 p) { s_FedPosition = p; }
-		internal static void FeedTouchUp() { if (s_FingerDown) s_FedUp = true; s_FingerDown = false; }
+		internal static void FeedTouchUp() { if (s_FingerDown || (s_Active && s_Phase != TouchPhase.Ended)) s_FedUp = true; s_FingerDown = false; }
 		internal static void FeedKey(KeyCode key, bool down, bool oneFrame) { s_FedKeys.Add(new KeyValuePair<KeyCode, bool>(key, down)); if (oneFrame) s_ReleaseNext.Add(key); }
 		internal static void FeedAxis(string axis, float value) { s_Axes[axis] = value; }
 
@@ -69,7 +69,7 @@ namespace UnityEngine
 			{
 				if (s_FedDown) { s_Active = true; s_Phase = TouchPhase.Began; last = s_FedPosition; s_FedDown = false; }
 			}
-			else if (s_FedUp) { s_Phase = TouchPhase.Ended; s_FedUp = false; }
+			else if (s_FedUp || s_FedDown) { s_Phase = TouchPhase.Ended; s_FedUp = false; } // a new finger down ends the touch first
 			else s_Phase = s_FedPosition != s_LastPosition ? TouchPhase.Moved : TouchPhase.Stationary;
 			if (s_Active)
 			{
