@@ -3,11 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// Scales its transform from startScale times the rest scale back to the rest scale with the
-/// Mathfx.Berp overshoot, then removes itself. Runs on unscaled time, so it also plays while the
-/// game is paused. Set the fields right after AddComponent; they are read on Start.
+/// Mathfx.Berp overshoot, then removes itself.
 /// </summary>
-public class BerpIn : MonoBehaviour {
-	public float length = 0.4f;
+public class BerpIn : Tween {
 	public float startScale = 0.02f;
 	
 	/// <summary>
@@ -16,10 +14,6 @@ public class BerpIn : MonoBehaviour {
 	public bool scaleY = true;
 	
 	private Vector3 restScale;
-	private float delay;
-	private float timer;
-	private bool started;
-	private bool finished;
 	
 	#region Static Methods
 	
@@ -57,69 +51,23 @@ public class BerpIn : MonoBehaviour {
 		return berp;
 	}
 	
-	static List<Transform> Children(Transform t) {
-		List<Transform> children = new List<Transform>();
-		foreach (Transform child in t) {
-			children.Add(child);
-		}
-		return children;
-	}
-	
 	#endregion
 	
-	#region MonoBehaviour Methods
-	
-	void Start() {
-		Begin();
-	}
-	
-	void Update() {
-		if (!started || finished) return;
-		
-		if (delay > 0f) {
-			delay -= Utilityx.DeltaTime();
-			return;
-		}
-		
-		timer += Utilityx.DeltaTime();
-		if (timer >= length) {
-			Finish();
-			return;
-		}
-		Apply(Mathfx.Berp(startScale, 1f, timer / length));
-	}
-	
-	#endregion
-	
-	#region Private Methods
-	
-	/// <summary>
-	/// Takes the rest scale and shows the start pose. A BerpIn already running on this object is
-	/// stopped and its rest scale is kept, so a repeat never takes a half-grown scale as rest.
-	/// </summary>
-	void Begin() {
-		if (started) return;
-		started = true;
+	protected override void OnBegin() {
 		restScale = transform.localScale;
-		foreach (BerpIn other in GetComponents<BerpIn>()) {
-			if (other != this && other.started && !other.finished) {
-				restScale = other.restScale;
-				other.finished = true;
-				Destroy(other);
-			}
-		}
+		StopOthers<BerpIn>(other => restScale = other.restScale);
 		Apply(startScale);
+	}
+	
+	protected override void Step(float t) {
+		Apply(Mathfx.Berp(startScale, 1f, t));
+	}
+	
+	protected override void Finish() {
+		transform.localScale = restScale;
 	}
 	
 	void Apply(float scale) {
 		transform.localScale = new Vector3(restScale.x * scale, scaleY ? restScale.y * scale : restScale.y, restScale.z * scale);
 	}
-	
-	void Finish() {
-		finished = true;
-		transform.localScale = restScale;
-		Destroy(this);
-	}
-	
-	#endregion
 }

@@ -3,10 +3,9 @@ using UnityEngine;
 /// <summary>
 /// Fades its renderer's material colour from one colour to another. At the end it can put the
 /// colour it had before back (revertColor) and turn the renderer off (disableRenderer); both are
-/// off unless set. Runs on unscaled time.
+/// off unless set.
 /// </summary>
-public class FadeColor : MonoBehaviour {
-	public float length = 0.4f;
+public class FadeColor : Tween {
 	public Color from = Color.white;
 	public Color to = Color.white;
 	
@@ -21,10 +20,6 @@ public class FadeColor : MonoBehaviour {
 	public bool disableRenderer = false;
 	
 	private Color originalColor;
-	private float delay;
-	private float timer;
-	private bool started;
-	private bool finished;
 	
 	#region Static Methods
 	
@@ -61,67 +56,28 @@ public class FadeColor : MonoBehaviour {
 	
 	#endregion
 	
-	#region MonoBehaviour Methods
-	
-	void Start() {
-		Begin();
-	}
-	
-	void Update() {
-		if (!started || finished) return;
-		if (renderer == null) {
-			finished = true;
-			Destroy(this);
-			return;
-		}
-		
-		if (delay > 0f) {
-			delay -= Utilityx.DeltaTime();
-			return;
-		}
-		
-		timer += Utilityx.DeltaTime();
-		if (timer >= length) {
-			finished = true;
-			renderer.material.color = revertColor ? originalColor : to;
-			if (disableRenderer) renderer.enabled = false;
-			Destroy(this);
-			return;
-		}
-		renderer.material.color = Color.Lerp(from, to, timer / length);
-	}
-	
-	#endregion
-	
 	/// <summary>
 	/// Takes the colour to revert to and shows the from colour. A FadeColor or FadeIn already
 	/// running here is stopped, and the colour from before it is kept.
 	/// </summary>
-	void Begin() {
-		if (started) return;
-		started = true;
+	protected override void OnBegin() {
 		if (renderer == null) return;
 		originalColor = renderer.material.color;
-		foreach (FadeColor other in GetComponents<FadeColor>()) {
-			if (other != this && other.started && !other.finished) {
-				originalColor = other.originalColor;
-				other.Stop();
-			}
-		}
-		foreach (FadeIn other in GetComponents<FadeIn>()) {
-			if (other.Running) {
-				originalColor = other.TargetColor;
-				other.Stop();
-			}
-		}
+		StopOthers<FadeColor>(other => originalColor = other.originalColor);
+		StopOthers<FadeIn>(other => originalColor = other.TargetColor);
 		renderer.material.color = from;
 	}
 	
-	/// <summary>
-	/// Ends the fade where it is and removes it.
-	/// </summary>
-	internal void Stop() {
-		finished = true;
-		Destroy(this);
+	protected override bool CanRun() {
+		return renderer != null;
+	}
+	
+	protected override void Step(float t) {
+		renderer.material.color = Color.Lerp(from, to, t);
+	}
+	
+	protected override void Finish() {
+		renderer.material.color = revertColor ? originalColor : to;
+		if (disableRenderer) renderer.enabled = false;
 	}
 }

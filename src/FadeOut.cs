@@ -1,18 +1,11 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// Fades its renderer's material alpha to 0, then puts the colour back and turns the renderer off,
-/// so a later show finds the object as it was. Runs on unscaled time.
+/// so a later show finds the object as it was.
 /// </summary>
-public class FadeOut : MonoBehaviour {
-	public float length = 0.4f;
-	
+public class FadeOut : Tween {
 	private Color startColor;
-	private float delay;
-	private float timer;
-	private bool started;
-	private bool finished;
 	
 	#region Static Methods
 	
@@ -47,66 +40,27 @@ public class FadeOut : MonoBehaviour {
 	
 	#endregion
 	
-	#region MonoBehaviour Methods
-	
-	void Start() {
-		Begin();
-	}
-	
-	void Update() {
-		if (!started || finished) return;
-		if (renderer == null) {
-			finished = true;
-			Destroy(this);
-			return;
-		}
-		
-		if (delay > 0f) {
-			delay -= Utilityx.DeltaTime();
-			return;
-		}
-		
-		timer += Utilityx.DeltaTime();
-		if (timer >= length) {
-			finished = true;
-			renderer.material.color = startColor;
-			renderer.enabled = false;
-			Destroy(this);
-			return;
-		}
-		renderer.material.color = new Color(startColor.r, startColor.g, startColor.b, Mathf.Lerp(startColor.a, 0f, timer / length));
-	}
-	
-	#endregion
-	
 	/// <summary>
 	/// Takes the colour to put back. A FadeOut or FadeIn already running here is stopped and the
 	/// colour it would have ended on is kept, so a repeat never takes a half-faded colour.
 	/// </summary>
-	void Begin() {
-		if (started) return;
-		started = true;
+	protected override void OnBegin() {
 		if (renderer != null) startColor = renderer.material.color;
-		foreach (FadeOut other in GetComponents<FadeOut>()) {
-			if (other != this && other.started && !other.finished) {
-				startColor = other.startColor;
-				other.Stop();
-			}
-		}
+		StopOthers<FadeOut>(other => startColor = other.startColor);
 		// A fade in that is cut short would have ended opaque, so that is the colour to put back.
-		foreach (FadeIn other in GetComponents<FadeIn>()) {
-			if (other.Running) {
-				startColor = other.TargetColor;
-				other.Stop();
-			}
-		}
+		StopOthers<FadeIn>(other => startColor = other.TargetColor);
 	}
 	
-	/// <summary>
-	/// Ends the fade where it is and removes it.
-	/// </summary>
-	internal void Stop() {
-		finished = true;
-		Destroy(this);
+	protected override bool CanRun() {
+		return renderer != null;
+	}
+	
+	protected override void Step(float t) {
+		renderer.material.color = new Color(startColor.r, startColor.g, startColor.b, Mathf.Lerp(startColor.a, 0f, t));
+	}
+	
+	protected override void Finish() {
+		renderer.material.color = startColor;
+		renderer.enabled = false;
 	}
 }

@@ -3,17 +3,12 @@ using UnityEngine;
 
 /// <summary>
 /// Turns its transform from rest rotated by startEulerOffset (local euler degrees) back to rest
-/// with the Mathfx.Berp overshoot, then removes itself. Runs on unscaled time.
+/// with the Mathfx.Berp overshoot, then removes itself.
 /// </summary>
-public class RotateIn : MonoBehaviour {
-	public float length = 0.4f;
+public class RotateIn : Tween {
 	public Vector3 startEulerOffset = Vector3.zero;
 	
 	private Quaternion restRotation;
-	private float delay;
-	private float timer;
-	private bool started;
-	private bool finished;
 	
 	#region Static Methods
 	
@@ -25,10 +20,7 @@ public class RotateIn : MonoBehaviour {
 	/// Rotates in each child of t in turn, starting stagger seconds apart.
 	/// </summary>
 	public static void RotateInChildren(Transform t, float length, Vector3 startEulerOffset, float stagger) {
-		List<Transform> children = new List<Transform>();
-		foreach (Transform child in t) {
-			children.Add(child);
-		}
+		List<Transform> children = Children(t);
 		for (int n = 0; n < children.Count; n++) {
 			RotateInTransform(children[n], length, startEulerOffset, n * stagger);
 		}
@@ -45,48 +37,18 @@ public class RotateIn : MonoBehaviour {
 	
 	#endregion
 	
-	#region MonoBehaviour Methods
-	
-	void Start() {
-		Begin();
-	}
-	
-	void Update() {
-		if (!started || finished) return;
-		
-		if (delay > 0f) {
-			delay -= Utilityx.DeltaTime();
-			return;
-		}
-		
-		timer += Utilityx.DeltaTime();
-		if (timer >= length) {
-			finished = true;
-			transform.localRotation = restRotation;
-			Destroy(this);
-			return;
-		}
-		Apply(Mathfx.Berp(1f, 0f, timer / length));
-	}
-	
-	#endregion
-	
-	/// <summary>
-	/// Takes the rest rotation and shows the start pose. A RotateIn already running here is stopped
-	/// and its rest rotation kept.
-	/// </summary>
-	void Begin() {
-		if (started) return;
-		started = true;
+	protected override void OnBegin() {
 		restRotation = transform.localRotation;
-		foreach (RotateIn other in GetComponents<RotateIn>()) {
-			if (other != this && other.started && !other.finished) {
-				restRotation = other.restRotation;
-				other.finished = true;
-				Destroy(other);
-			}
-		}
+		StopOthers<RotateIn>(other => restRotation = other.restRotation);
 		Apply(1f);
+	}
+	
+	protected override void Step(float t) {
+		Apply(Mathfx.Berp(1f, 0f, t));
+	}
+	
+	protected override void Finish() {
+		transform.localRotation = restRotation;
 	}
 	
 	void Apply(float amount) {

@@ -3,16 +3,11 @@ using UnityEngine;
 /// <summary>
 /// Scales its transform from the rest scale to endScale times it with the Mathfx.Hermite ease and
 /// removes itself, leaving the end scale: it is used on objects that are destroyed as it ends.
-/// Runs on unscaled time.
 /// </summary>
-public class ScaleOut : MonoBehaviour {
-	public float length = 0.4f;
+public class ScaleOut : Tween {
 	public float endScale = 2f;
 	
 	private Vector3 restScale;
-	private float timer;
-	private bool started;
-	private bool finished;
 	
 	public static ScaleOut ScaleOutTransform(Transform t, float length, float endScale) {
 		ScaleOut scale = t.gameObject.AddComponent<ScaleOut>();
@@ -22,26 +17,15 @@ public class ScaleOut : MonoBehaviour {
 		return scale;
 	}
 	
-	void Start() {
-		Begin();
-	}
-	
-	void Update() {
-		if (!started || finished) return;
-		
-		timer += Utilityx.DeltaTime();
-		if (timer >= length) {
-			finished = true;
-			transform.localScale = restScale * endScale;
-			Destroy(this);
-			return;
-		}
-		transform.localScale = restScale * Mathfx.Hermite(1f, endScale, timer / length);
-	}
-	
-	void Begin() {
-		if (started) return;
-		started = true;
+	protected override void OnBegin() {
 		restScale = transform.localScale;
+	}
+	
+	protected override void Step(float t) {
+		transform.localScale = restScale * Mathfx.Hermite(1f, endScale, t);
+	}
+	
+	protected override void Finish() {
+		transform.localScale = restScale * endScale;
 	}
 }
