@@ -241,6 +241,7 @@ public class TitleManager : SingletonScript<TitleManager> {
 		}
 		else if(Utilityx.FirstLaunch()) {
 			PlayerPrefsx.SetInt("VersionNumber", 110);
+			PlayerPrefs.SetInt("FirstLaunch", 1);
 		}
 		
 		// The force flags are cleared only at the end, so a jump to challenge or store applies to

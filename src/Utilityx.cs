@@ -19,7 +19,7 @@ public class Utilityx : MonoBehaviour
 	
 	public static bool FirstLaunch()
 	{
-		// True until something stores a non-zero FirstLaunch.
+		// True until the first title launch has run (TitleManager stores a non-zero FirstLaunch).
 		int firstLaunch = PlayerPrefs.GetInt("FirstLaunch", 0);
 		return firstLaunch == 0;
 	}
