@@ -458,4 +458,31 @@ public class MetaTests : EngineTestBase
 	}
 
 	#endregion
+
+	[Fact]
+	public void APackBoughtWithMoneyIsGrantedOnlyWhenBillingSaysItWasPaid()
+	{
+		GameObject go = new GameObject("Managers");
+		go.SetActive(false);
+		PackManager packs = go.AddComponent<PackManager>();
+		packs.packs = new Pack[] { new Pack { productIdentifier = "Double_Coins" } };
+		go.AddComponent<CurrencyManager>().doubleCoinsPack = "Double_Coins";
+		go.SetActive(true);
+		Engine.Run(0.1f);
+
+		PackManager.i.PurchasePack("Double_Coins", 1);
+		Engine.Run(0.1f);
+		Assert.Equal(0, packs.packs[0].Count);
+		Assert.False(CurrencyManager.i.DoubleCoins);
+
+		GoogleIAB.testPurchasesSucceed = true;
+		try
+		{
+			PackManager.i.PurchasePack("Double_Coins", 1);
+			Engine.Run(0.1f);
+		}
+		finally { GoogleIAB.testPurchasesSucceed = false; }
+		Assert.Equal(1, packs.packs[0].Count);
+		Assert.True(CurrencyManager.i.DoubleCoins);
+	}
 }
