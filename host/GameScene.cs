@@ -30,6 +30,8 @@ namespace GameHost
 			hgm.obstaclePrefabs = new[] { Prefabs.Cone() };
 			hgm.coinPrefab = Kit.Path("CourtManager").GetComponent<CourtManager>().coinPrefab;
 			Kit.Add<ShootoutGameManager>("ShootoutGameManager").hotspotPrefabs = new[] { hotspot };
+			// A scored or dying hotspot unregisters from all three hotspot managers before it goes.
+			Kit.Add<AroundTheWorldGameManager>("AroundTheWorldGameManager").hotspotPrefabs = new[] { hotspot };
 			Kit.Add<ReplayManager>("ReplayManager");
 
 			BallRacks racks = Kit.Add<BallRacks>("BallRacks");
@@ -38,6 +40,8 @@ namespace GameHost
 			racks.tutorialRack = Rack(racks.transform, "Tutorial Rack", new Vector3(25f, 0f, -15f));
 			racks.practiceRacks = new List<BallRack> { Rack(racks.transform, "Practice Rack 1", new Vector3(20f, 0f, -20f)), Rack(racks.transform, "Practice Rack 2", new Vector3(-20f, 0f, -20f)) };
 			racks.aroundTheWorldRacks = new List<BallRack>();
+			// ShootoutGameManager's six shooting spots, where the court's "Around The World Hotspots/1..6" stand.
+			for (int i = 0; i < 6; i++) racks.aroundTheWorldRacks.Add(Rack(racks.transform, "Around The World Rack " + (i + 1), new Vector3(25f + 6f * (i - 3), 0f, 4f * i)));
 			// GameManager's practice toggles (no caller in the scripts): 3D buttons over the practice racks, shown by
 			// AutoShowButton when the racks first come on for a practice game.
 			PracticeButton(racks.practiceRacks[0].transform, "Add Teammate", gmGo, "AddPracticeBot");

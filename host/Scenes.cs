@@ -183,6 +183,7 @@ namespace GameHost
 			Kit.Add<PowerupManager>("PowerupManager");
 			Kit.Add<MultiplayerGameManager>("MultiplayerGameManager");
 			Kit.Add<MultiplayerManager>("MultiplayerManager");
+			Kit.Add<NetworkTime>("MultiplayerManager");
 			Kit.Add<PlayerManager>("PlayerManager");
 			Kit.Add<AnimationManager>("AnimationManager");
 			AchievementManager ach = Kit.Add<AchievementManager>("AchievementManager");

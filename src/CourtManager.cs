@@ -205,6 +205,28 @@ public class CourtManager : SingletonScript<CourtManager>
 		FindBaskets();
 	}
 	
+	void OnEnable()
+	{
+		GameManager.endGameEvent += endGameEvent;
+	}
+	
+	void OnDisable()
+	{
+		GameManager.endGameEvent -= endGameEvent;
+	}
+	
+	/// <summary>
+	/// A quit leaves the game at once: play stops, so nothing on the court runs on while the title
+	/// comes back.
+	/// </summary>
+	void endGameEvent(EndGameType type)
+	{
+		if (type == EndGameType.Quit)
+		{
+			EndGame();
+		}
+	}
+	
 	void Update()
 	{
 		if (!gameOn || !gameClockActive)

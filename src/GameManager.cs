@@ -226,7 +226,8 @@ public class GameManager : SingletonScript<GameManager>
 	public void Launch()
 	{
 		gameType = (GameType)PlayerPrefs.GetInt("GameType");
-		difficulty = (GameDifficulty)PlayerPrefs.GetInt("GameDifficulty");
+		// Until the Team Match screen has stored a choice it shows Medium (1), so that is the default here too.
+		difficulty = (GameDifficulty)PlayerPrefs.GetInt("GameDifficulty", 1);
 		Dictionary<string, string> analyticsDict = new Dictionary<string, string>();
 		analyticsDict["GameType"] = gameType.ToString();
 		Analytics.TrackEvent("Game Start", analyticsDict);
@@ -1137,9 +1138,10 @@ public class GameManager : SingletonScript<GameManager>
 	{
 		UIManager.i.PlaySound(UISound.MainButton);
 		
-		// Arcade restarts by reloading the whole scene; other modes send a Reset end event so
-		// listeners tidy up, then restart in place without a fade.
-		if (gameType == GameType.Arcade)
+		// Arcade restarts by reloading the whole scene, unless the scene also holds the title (a
+		// reload would go back to the title); other modes, and arcade there, send a Reset end event
+		// so listeners tidy up, then restart in place without a fade.
+		if (gameType == GameType.Arcade && titleManager == null)
 		{
 			Application.LoadLevel(Application.loadedLevelName);
 		}
@@ -1159,6 +1161,15 @@ public class GameManager : SingletonScript<GameManager>
 	private void ReplayButtonPressed()
 	{
 		UIManager.i.PlaySound(UISound.MainButton);
+		// From the pause screen the game unpauses first, or the replay's waits would run at the
+		// paused time scale.
+		if (paused)
+		{
+			paused = false;
+			StopCoroutine("PauseHelper");
+			Time.timeScale = 1f;
+			PauseScreen.i.Hide();
+		}
 		StartCoroutine("ReplayHelper");
 	}
 	
@@ -1201,7 +1212,15 @@ public class GameManager : SingletonScript<GameManager>
 		else if (gameType == GameType.Arcade)
 		{
 			PlayerManager.i.RandomizeOpponent();
-			Application.LoadLevel(Application.loadedLevelName); // reset the scene completely in arcade game loop
+			if (titleManager == null)
+			{
+				Application.LoadLevel(Application.loadedLevelName); // reset the scene completely in arcade game loop
+			}
+			else
+			{
+				// the scene also holds the title: a reload would go back to it
+				NewGame(false, true);
+			}
 		}
 		else
 		{

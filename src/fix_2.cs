@@ -450,7 +450,10 @@ void Reset() {
   private IEnumerator BeginMatchHelper()
   {
     matchReady = false;
-    matchStartTime = -1f;
+    // The client may already hold the server's start time: its MATCH_START_TIME can arrive before this runs.
+    if( isServer ) {
+      matchStartTime = -1f;
+    }
     opponentWantsRematch = false;
 
     Debug.Log(">>>>>>>>> Beginning match");
@@ -474,6 +477,12 @@ void Reset() {
       }
 
       yield return new WaitForSeconds( 0.1f );
+    }
+
+    // Both sides begin together, at the server's start time on the shared clock.
+    while( !Application.isEditor && NetworkTime.Time() < matchStartTime )
+    {
+      yield return null;
     }
 
     Debug.Log(">>>>>>>>>>>> Match Ready");
