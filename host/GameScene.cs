@@ -132,7 +132,7 @@ namespace GameHost
 			FloatingPlayerName fpn = Kit.Add<FloatingPlayerName>("Floating Player Name");
 			fpn.textLine1 = Kit.Text(fpn.transform, "Line 1");
 			fpn.textLine2 = Kit.Text(fpn.transform, "Line 2");
-			Kit.Add<ConnectingUI>("Connecting").mainText = Kit.Text(Kit.Path("Connecting").transform, "Connecting Text");
+			Kit.Add<ConnectingUI>("Connecting").mainText = Kit.Text(Kit.Path("Connecting").transform, "Connecting Text", "Connecting...");
 			Kit.Add<DunkEmitters>("DunkEmitters").systems = new[] { Kit.Add<ParticleSystem>("DunkEmitters/Left"), Kit.Add<ParticleSystem>("DunkEmitters/Right") };
 		}
 

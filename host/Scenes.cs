@@ -70,6 +70,8 @@ namespace GameHost
 		/// <summary>Cameras, the fader and the reward screen: what every scene has.</summary>
 		static void Common()
 		{
+			// Woken first, as the game's script order has it: GameCamera's Awake reads DeviceManager.i.
+			Kit.Add<DeviceManager>("DeviceManager");
 			GameObject main = Kit.Path("Main Camera");
 			main.tag = "MainCamera";
 			Camera cam = main.AddComponent<Camera>();
@@ -92,7 +94,6 @@ namespace GameHost
 			Kit.Add<AudioManager>("AudioManager");
 			Kit.Add<QualityManager>("QualityManager");
 			Kit.Add<LightManager>("LightManager");
-			Kit.Add<DeviceManager>("DeviceManager");
 			Kit.Add<MusicManager>("MusicManager");
 			Kit.Add<AudioSource>("MusicManager");
 			RewardUI();
@@ -179,7 +180,8 @@ namespace GameHost
 			Kit.Add<MissionManager>("MissionManager");
 			Kit.Add<StatsManager>("StatsManager");
 			Kit.Add<LocalHighScoreManager>("LocalHighScoreManager");
-			Kit.Add<LeaderboardManager>("LeaderboardManager");
+			// The Hotspots board, with a Play Game Services id and an OpenKit id, so reports reach both services.
+			Kit.Add<LeaderboardManager>("LeaderboardManager").leaderboards = new[] { new Leaderboard("HOTSPOTS_SCORE", "hotspots_score", string.Empty, 1) };
 			Kit.Add<PowerupManager>("PowerupManager");
 			Kit.Add<MultiplayerGameManager>("MultiplayerGameManager");
 			Kit.Add<MultiplayerManager>("MultiplayerManager");

@@ -143,6 +143,17 @@ public class BallRack : MonoBehaviour {
 			return;
 		}
 		GiveBall(player);
+		
+		// The other copy replays the grab from the same rack (MultiplayerManager.GrabBall).
+		if (player.HoldingBall != null && player.SendsPackets()) {
+			ByteStream packet = new ByteStream();
+			packet.Serialize((int)PacketType.GRAB_BALL);
+			packet.Serialize(NetworkTime.Time());
+			packet.Serialize(player.PlayerNum);
+			packet.Serialize(player.transform.position);
+			packet.Serialize(SingletonScript<BallRacks>.i.RackNum(this));
+			MultiplayerManager.SendPacket(packet.Bytes, true);
+		}
 	}
 	
 	/// <summary>

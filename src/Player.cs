@@ -1854,7 +1854,7 @@ public class Player : MonoBehaviour
 		MultiplayerManager.SendPacket(packet.Bytes, false);
 	}
 	
-	private bool SendsPackets()
+	internal bool SendsPackets()
 	{
 		return MultiplayerGame() && IsMainPlayer() && SingletonScript<MultiplayerManager>.Exists() && SingletonScript<MultiplayerManager>.i.connected;
 	}

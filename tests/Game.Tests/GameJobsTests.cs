@@ -321,6 +321,13 @@ public class GameJobsTests : EngineTestBase
 		Assert.Contains("screen Scoreboard", look);
 		Assert.Contains("End Game/Hotspots/Score/Score Text = \"" + score + "\"", look);
 		Assert.Contains("Scoreboard/High Score/Score = \"" + score + "\"", look);
+		List<GPGScore> board = null;
+		Action<List<GPGScore>> loaded = scores => board = scores;
+		GPGManager.loadScoresSucceededEvent += loaded;
+		PlayGameServices.loadScoresForLeaderboard("hotspots_score", GPGLeaderboardTimeScope.AllTime, false, false);
+		Play("wait 0.1");
+		GPGManager.loadScoresSucceededEvent -= loaded;
+		Assert.Contains(board, s => s.value == score);	// reported to the leaderboard
 		Assert.Equal(coins + GameManager.i.CoinsForScore(score), CurrencyManager.i.Amount);
 		Assert.True(score < 250);
 		Assert.Equal(0, PlayerPrefs.GetInt("250_IN_HOTSPOTS", 0) + PlayerPrefs.GetInt("500_IN_HOTSPOTS", 0));
