@@ -62,7 +62,8 @@ namespace GameHost
 		public static void Fill(MissionManager mm)
 		{
 			List<Mission> list = new List<Mission>();
-			ChallengeEvent[] events = { ChallengeEvent.Points, ChallengeEvent.Shots, ChallengeEvent.ThreePointers, ChallengeEvent.Dunks, ChallengeEvent.ShotsInARow, ChallengeEvent.FullDunkPower };
+			// Missions count in single-player Hotspots, where no shot is a three-pointer, so none asks for them.
+			ChallengeEvent[] events = { ChallengeEvent.Points, ChallengeEvent.Shots, ChallengeEvent.ShotsInARow, ChallengeEvent.Dunks, ChallengeEvent.Points, ChallengeEvent.FullDunkPower };
 			for (int level = 0; level < 4; level++)
 				for (int i = 0; i < 3; i++)
 				{

@@ -39,6 +39,8 @@ public class MissionLevelCompletedUI : UIScreen
     {
         Hide();
         SingletonScript<MissionManager>.i.UpdateUI();
+        // The quit below ends the game as Quit, which saves no mission progress; the finished level is saved here.
+        SingletonScript<MissionManager>.i.Save();
         PlayerPrefs.SetInt("ForceChallenge", 1);
         SingletonScript<GameManager>.i.Quit();
     }
