@@ -216,14 +216,15 @@ public class CourtManager : SingletonScript<CourtManager>
 	}
 	
 	/// <summary>
-	/// A quit leaves the game at once: play stops, so nothing on the court runs on while the title
-	/// comes back.
+	/// A quit leaves the game at once: play stops and the balls go, so nothing on the court (a bot,
+	/// a shot still in the air) runs on while the title comes back.
 	/// </summary>
 	void endGameEvent(EndGameType type)
 	{
 		if (type == EndGameType.Quit)
 		{
 			EndGame();
+			SingletonScript<BallManager>.i.DespawnBalls();
 		}
 	}
 	
