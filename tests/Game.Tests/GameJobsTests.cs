@@ -24,6 +24,7 @@ public class GameJobsTests : EngineTestBase
 	static string F(float v) { return v.ToString("F1", CultureInfo.InvariantCulture); }
 	static string Look() { StringWriter w = new StringWriter(); Commands.Look(w); return w.ToString(); }
 	static bool Sees(string what) { return Look().Contains(what); }
+	static bool Text(string path, string text) { return Commands.VisibleTexts().Any(t => t.Key == path && t.Value == text); }
 
 	/// <summary>Plays on in tenths of a second until the condition holds (true) or the time is up (false).</summary>
 	static bool Until(Func<bool> cond, float seconds)
@@ -409,5 +410,79 @@ public class GameJobsTests : EngineTestBase
 		Assert.True(GameManager.i.Paused, "Escape pauses hotspots " + Look());
 		Play("tap Pause/Buttons/Quit");
 		Assert.True(Until(() => Sees("screen 3D Menus/Main"), 30f), "quit goes back to the title " + m_Log + Look());
+	}
+
+	/// <summary>The missions job: a Hotspots game on a level's last mission completes it in play, shows "CHALLENGE COMPLETE",
+	/// then the level-completed screen, whose Done returns to the title at the missions view.</summary>
+	[Fact]
+	public void AHotspotsGameOnALevelsLastMissionShowsChallengeCompleteThenTheLevelCompletedScreenWhoseDoneGoesToTheMissionsView()
+	{
+		// Level 2's last mission (index 5 of host/Data.cs's list): the dunk meter filled three times in a game.
+		PlayerPrefsx.SetInt("FinishedTutorial", 1);
+		PlayerPrefsx.SetInt("FinishedHotspotsTutorial", 1);
+		PlayerPrefsx.SetInt("CurrentMission", 5);
+		Scenes.Start();
+		UnityEngine.Random.seed = 7;
+		Assert.True(Until(() => Sees("screen 3D Menus/Main"), 30f), "main menu");
+		Mission mission = MissionManager.i.CurrentMission;
+		Assert.Equal(2, MissionManager.i.CurrentLevel);
+		Assert.Equal(3, MissionManager.i.CurrentSublevel);
+		Assert.Equal(ChallengeEvent.FullDunkPower, mission.targetEvent);
+
+		Play("wait 1", "tap 3D Menus/Main/Single Player", "wait 1", "tap Menus/Arcade/Hotspots", "wait 1", "tap Menus/Hotspots/Play");
+		Assert.True(Until(() => CourtManager.i.GameOn, 30f), "hotspots on " + Look());
+		BallRack rack = BallRacks.i.hotspotRack;
+		// Shots from the hotspots and dunks until the mission completes. Filling the meter takes about seven made
+		// shots in Hotspots; after each made jump shot the test fills the rest, so each fill brings a dunk round.
+		bool fill = false;
+		Action<Player, Ball, int, ShotType> onScore = (p, b, pts, t) => fill |= p == Main && pts > 0 && t == ShotType.Normal;
+		CourtManager.scoreEvent += onScore;
+		try
+		{
+			Until(() =>
+			{
+				if (Text("Menus/Missions/Full/Header", "CHALLENGE COMPLETE") || !CourtManager.i.GameOn) return true;
+				if (fill && Main.DunkPower < 1f) { Main.IncreaseDunkPower(1f); fill = false; return false; }
+				Hotspot spot = UnityEngine.Object.FindObjectsOfType(typeof(Hotspot)).Cast<Hotspot>().OrderBy(h => Flat(h.transform.position - Main.transform.position)).FirstOrDefault();
+				if (Main.HoldingBall == null) Steer(AroundCones(rack.transform.position), 0.15f);
+				else if (Main.DunkPower >= 1f) { if (Main.CanDunk(false)) { Dunk(); Play("wait 1"); } else Steer(Main.TargetBasket.transform.position, 0.1f); }
+				else if (spot != null && Flat(spot.transform.position - Main.transform.position) > 2f) Steer(AroundCones(spot.transform.position), Mathf.Min(0.15f, Flat(spot.transform.position - Main.transform.position) / 40f));
+				else { JumpShot(); Play("wait 1"); }
+				return false;
+			}, 120f);
+		}
+		finally { CourtManager.scoreEvent -= onScore; }
+		string look = Look();
+		m_Out.WriteLine(look);
+		Assert.True(Text("Menus/Missions/Full/Header", "CHALLENGE COMPLETE"), "challenge complete in play:\n" + look);
+		Assert.True(CourtManager.i.GameOn, "the game is still on");
+		Assert.Contains("screen Menus/Missions", look);
+		Assert.Contains("text Menus/Missions/Full/Mission = \"" + mission.description + "\"", look);
+		Assert.Contains("text Menus/Missions/Full/Continue/Label", look);
+		Assert.False(Sees("screen Mission Level Completed"));
+
+		// Continue: the level-completed screen.
+		// (The player lets the last dunk land first: a ball still in the air when Done quits scores into an ended game.)
+		Play("wait 3", "tap Menus/Missions/Full/Continue");
+		Assert.True(Until(() => Sees("screen Mission Level Completed"), 20f), "level completed " + Look());
+		look = Look();
+		m_Out.WriteLine(look);
+		Assert.Contains("text Mission Level Completed/Title = \"Level Completed\"", look);
+
+		// Done: back to the title, the camera at the missions view.
+		Play("wait 0.5", "tap Mission Level Completed/Done");
+		Transform view = Court.current.CameraView("Missions View");
+		Assert.True(Until(() => TitleManager.i != null && TitleManager.i.gameObject.activeInHierarchy, 20f), "the title " + Look());
+		Play("wait 2");
+		Assert.False(Sees("screen Mission Level Completed"));
+		// The title parks the camera on the missions view (one frame of the game camera's follow moves it a little
+		// while the cleared player is still there): it is the nearest view.
+		Vector3 cam = GameCamera.i.transform.position;
+		Transform nearest = Court.current.cameraViewsTransform.Cast<Transform>().OrderBy(v => Vector3.Distance(v.position, cam)).First();
+		Assert.True(nearest == view && Vector3.Distance(view.position, cam) < 8f, "camera at " + cam + " nearest " + nearest.name);
+		Assert.Equal(0, PlayerPrefs.GetInt("ForceChallenge", 1));
+		Assert.Equal(3, MissionManager.i.CurrentLevel);
+		Assert.Equal(6, PlayerPrefsx.GetInt("CurrentMission", 0));	// the finished level is kept
+		Assert.True(Engine.Exceptions == 0, "exceptions " + m_Log);
 	}
 }
