@@ -30,7 +30,8 @@ namespace GameHost
 
 	/// <summary>
 	/// The commands of the start, one a line: <c>wait SECONDS</c> · <c>tap PATH</c> · <c>hold PATH SECONDS</c> ·
-	/// <c>down X Y</c> / <c>move X Y</c> / <c>up</c> · <c>key NAME</c> · <c>look</c>. Tests call <see cref="Run"/> too.
+	/// <c>down X Y</c> / <c>move X Y</c> / <c>up</c> · <c>walkto PATH SECONDS</c> · <c>key NAME</c> · <c>look</c>. Tests
+	/// call <see cref="Run"/> too.
 	/// </summary>
 	public static class Commands
 	{
@@ -87,6 +88,12 @@ namespace GameHost
 			case "down": { float[] p = Numbers(rest); LiftFinger(); Engine.TouchDown(p[0], p[1]); Step(); break; }
 			case "move": { float[] p = Numbers(rest); Engine.TouchMove(p[0], p[1]); Step(); break; }
 			case "up": Engine.TouchUp(); Step(); break;
+			case "walkto":
+				{
+					int last = rest.LastIndexOf(' ');
+					WalkTo(rest.Substring(0, last).Trim(), float.Parse(rest.Substring(last + 1), Inv), output);
+					break;
+				}
 			case "key": Engine.KeyPress((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); Step(); Step(); break;
 			case "look": Look(output); break;
 			default: output.WriteLine("? unknown command: " + line); break;
@@ -97,6 +104,32 @@ namespace GameHost
 		static void LiftFinger()
 		{
 			if (Input.touchCount == 0 || !Inputx.InputDown()) return;
+			Engine.TouchUp();
+			Step();
+		}
+
+		/// <summary>
+		/// Holds the joystick for that many seconds, each frame pushing the main player towards the object at path (as a
+		/// player steers for a marker he sees) and leaving the stick centred once within a metre or while nothing is there.
+		/// </summary>
+		static void WalkTo(string path, float seconds, TextWriter output)
+		{
+			Vector3? stick = ScreenPoint("HUD/Controller/Joystick/Stick");
+			if (!stick.HasValue || !SingletonScript<PlayerManager>.Exists()) { output.WriteLine("? no joystick or player to walk with"); return; }
+			LiftFinger();
+			Engine.TouchDown(stick.Value.x, stick.Value.y);
+			Step();
+			int frames = Mathf.Max(1, Mathf.RoundToInt(seconds / Engine.FrameLength));
+			for (int i = 0; i < frames && !Engine.QuitRequested; i++)
+			{
+				GameObject target = GameObject.Find(path);
+				Player player = PlayerManager.i.MainPlayer;
+				Vector3 d = target != null && player != null ? target.transform.position - player.transform.position : Vector3.zero;
+				Vector2 push = new Vector2(d.x, d.z);
+				push = push.magnitude > 1f ? push.normalized * 60f : Vector2.zero;
+				Engine.TouchMove(stick.Value.x + push.x, stick.Value.y + push.y);
+				Step();
+			}
 			Engine.TouchUp();
 			Step();
 		}

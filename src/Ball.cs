@@ -84,7 +84,11 @@ public class Ball : MonoBehaviour {
 	Vector3 flightVelocity;
 	float flightTime;
 	float flightLength;
+	float flightGravity;
 	float passArcHeight;
+	
+	// The longest a shot's arc takes from the hand to the rim (see LaunchArc).
+	const float MaxArcLength = 0.6f;
 	
 	Basket ignoredBasket;
 	Player noPickupPlayer;
@@ -407,7 +411,8 @@ public class Ball : MonoBehaviour {
 		
 		flightStart = new Vector3(0f, Mathf.Max(transform.position.y, 4f), 0f);
 		transform.position = flightStart;
-		flightVelocity = Vector3.up * Mathf.Sqrt(2f * Gravity() * 10f);
+		flightGravity = Gravity();
+		flightVelocity = Vector3.up * Mathf.Sqrt(2f * flightGravity * 10f);
 		flightTime = 0f;
 		flight = Flight.Toss;
 	}
@@ -665,7 +670,8 @@ public class Ball : MonoBehaviour {
 	
 	/// <summary>
 	/// Starts a ballistic flight under gravity from start to target, with an arc that grows with
-	/// the distance.
+	/// the distance. A shot reaches the rim within MaxArcLength: the rack modes clear a spent
+	/// rack's hotspots, which the last ball's points count, 0.8 s after that ball leaves the hand.
 	/// </summary>
 	void LaunchArc(Vector3 start, Vector3 target) {
 		float g = Gravity();
@@ -674,6 +680,14 @@ public class Ball : MonoBehaviour {
 		float apex = Mathf.Max(start.y, target.y) + Mathf.Clamp(flat.magnitude * 0.3f, 2f, 12f);
 		float up = Mathf.Sqrt(2f * (apex - start.y) / g);
 		float down = Mathf.Sqrt(2f * (apex - target.y) / g);
+		// A longer arc is flown faster, under a stronger pull.
+		if (up + down > MaxArcLength) {
+			float k = (up + down) / MaxArcLength;
+			g *= k * k;
+			up /= k;
+			down /= k;
+		}
+		flightGravity = g;
 		
 		flightLength = Mathf.Max(0.2f, up + down);
 		flightVelocity = flat / flightLength + Vector3.up * (g * up);
@@ -684,11 +698,11 @@ public class Ball : MonoBehaviour {
 	}
 	
 	Vector3 ArcPosition(float t) {
-		return flightStart + flightVelocity * t + Vector3.up * (-0.5f * Gravity() * t * t);
+		return flightStart + flightVelocity * t + Vector3.up * (-0.5f * flightGravity * t * t);
 	}
 	
 	Vector3 ArcVelocity(float t) {
-		return flightVelocity + Vector3.up * (-Gravity() * t);
+		return flightVelocity + Vector3.up * (-flightGravity * t);
 	}
 	
 	void UpdateArc() {

@@ -346,9 +346,11 @@ public class GameJobsTests : EngineTestBase
 		{
 			Coin coin = UnityEngine.Object.FindObjectsOfType(typeof(Coin)).Cast<Coin>().OrderBy(c => Flat(c.transform.position - Main.transform.position)).FirstOrDefault();
 			if (coin != null) { picked = coins; Steer(coin.transform.position, 0.15f); }
-			else if (Main.HoldingBall == null) Steer(racks.OrderBy(r => Flat(r.transform.position - Main.transform.position)).First().transform.position, 0.2f);
-			else if (Flat(Main.TargetBasket.transform.position - Main.transform.position) > 16f) Steer(Main.TargetBasket.transform.position, 0.2f);
-			else { JumpShot(); Play("wait 2"); }
+			else if (Main.HoldingBall == null) Steer(racks.Where(r => r.VisibleBalls > 0).OrderBy(r => Flat(r.transform.position - Main.transform.position)).First().transform.position, 0.2f);
+			// A made dunk always drops coins, a jump shot only by chance: after a shot the test fills the dunk meter.
+			else if (Main.DunkPower >= 1f && Main.CanDunk(false)) { Dunk(); Play("wait 2"); }
+			else if (Main.DunkPower >= 1f || Flat(Main.TargetBasket.transform.position - Main.transform.position) > 16f) Steer(Main.TargetBasket.transform.position, 0.2f);
+			else { JumpShot(); Play("wait 2"); Main.IncreaseDunkPower(1f); }
 			return CurrencyManager.i.Amount > coins;
 		}, 60f);
 		Assert.True(CurrencyManager.i.Amount > coins, "a court coin picked up is paid at once");

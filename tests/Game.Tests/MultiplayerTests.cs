@@ -15,10 +15,10 @@ using Xunit;
 public class MultiplayerTests
 {
 	// Both copies play the same script, in real time (the start paces its frames): the intro and title, the
-	// Multiplayer menu's Shootout, the handshake and the VS screen, two shots from wherever the stick takes the
-	// player, the rest of the one-minute clock, the leveling screen, the winner's scratch card, the end screen and
-	// its Rematch, and the first seconds of the rematch.
-	const string Script = @"wait 15
+	// Multiplayer menu's Shootout, the handshake and the VS screen, then rounds of walking to their own shooting spot
+	// (its hotspot marks it), where the rack hands them a ball, and a jump shot; the rest of the one-minute clock, the
+	// leveling screen, the winner's scratch card, the end screen and its Rematch, and the first seconds of the rematch.
+	const string Opening = @"wait 15
 look
 tap 3D Menus/Main/Multiplayer
 wait 1
@@ -27,17 +27,14 @@ wait 3
 look
 wait 15
 look
-down 200 150
-move 300 150
-wait 1
-up
-hold HUD/Controller/Right Button 0.7
-wait 3
-hold HUD/Controller/Right Button 0.7
-wait 3
-look
-wait 47
-look
+";
+
+	const string Round = @"walkto Hotspot(Clone) 6
+hold HUD/Controller/Right Button 0.8
+wait 2.5
+";
+
+	const string Ending = @"look
 wait 6
 tap Leveling/Continue
 wait 3
@@ -61,6 +58,15 @@ tap End Game/Multiplayer/Rematch
 wait 25
 look
 ";
+
+	/// <summary>The script with that many shooting rounds; the wait after them keeps the end screens at the same time.</summary>
+	static string Script(int rounds)
+	{
+		StringBuilder s = new StringBuilder(Opening);
+		for (int i = 0; i < rounds; i++) s.Append(Round);
+		s.Append("wait ").Append((55.6 - rounds * 9.47).ToString("F1", System.Globalization.CultureInfo.InvariantCulture)).Append('\n');
+		return s.Append(Ending).ToString();
+	}
 
 	sealed class Copy
 	{
@@ -138,9 +144,10 @@ look
 		Copy alice = null, bob = null;
 		try
 		{
-			// Then Bob leaves the rematch through the pause button (its alert answers "Leave"), and Alice looks on.
-			alice = Start(hostDll, port, "Alice", Script + "wait 15\nlook\nwait 2\n");
-			bob = Start(hostDll, port, "Bob", Script + "tap HUD/Header/Pause Button\nwait 2\nlook\nwait 10\n");
+			// Alice shoots five times, Bob three. Then Bob leaves the rematch through the pause button (its alert answers
+			// "Leave"), and Alice looks on.
+			alice = Start(hostDll, port, "Alice", Script(5) + "wait 15\nlook\nwait 2\n");
+			bob = Start(hostDll, port, "Bob", Script(3) + "tap HUD/Header/Pause Button\nwait 2\nlook\nwait 10\n");
 
 			// Bounded: both scripts take under three minutes; neither copy may run past four.
 			Stopwatch clock = Stopwatch.StartNew();
@@ -175,6 +182,14 @@ look
 				Assert.Contains("text VS UI/Right/Name = \"" + right + "\"", log);
 			}
 
+			// The shots: each copy shows the other's shooting spot and replays its grabs and shots.
+			foreach (string log in new[] { a, b })
+			{
+				Assert.Contains(">>>>>>>> Shooting spot", log);
+				Assert.Contains(">>>>>>>> Grab Ball", log);
+				Assert.Contains(">>>>>>>> Shoot Release Ball", log);
+			}
+
 			// The end: both finish the Shootout by the clock and name the same winner for the same scores.
 			Assert.True(a.Contains("Game Over FinishedShootout") && b.Contains("Game Over FinishedShootout"), "both copies reach the end of the match" + both);
 			string winA = First(a, "Multiplayer WinType: (\\w+)");
@@ -191,6 +206,12 @@ look
 			Assert.Contains("text HUD/Header/Score/Score Text = \"" + leftA + "-" + rightA + "\"", a);
 			Assert.Contains("text HUD/Header/Score/Score Text = \"" + leftA + "-" + rightA + "\"", b);
 			int serverScore = int.Parse(leftA), clientScore = int.Parse(rightA);
+			// Every shot was released at the perfect time and pays 10, the last of a rack too (the rack's hotspot is
+			// cleared 0.8 s after it leaves the hand); the other copy replayed each release.
+			string serverLog = aliceServer ? a : b, clientLog = aliceServer ? b : a;
+			Assert.True(serverScore > 0 && clientScore > 0, "both players scored, and each score reached the other copy" + both);
+			Assert.Equal(10 * Regex.Matches(clientLog, ">>>>>>>> Shoot Release Ball").Count, serverScore);
+			Assert.Equal(10 * Regex.Matches(serverLog, ">>>>>>>> Shoot Release Ball").Count, clientScore);
 			string serverWin = serverScore > clientScore ? "Win" : serverScore < clientScore ? "Lose" : "Draw";
 			string clientWin = serverWin == "Win" ? "Lose" : serverWin == "Lose" ? "Win" : "Draw";
 			Assert.Equal(aliceServer ? serverWin : clientWin, winA);
