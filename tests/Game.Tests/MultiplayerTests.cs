@@ -18,11 +18,11 @@ public class MultiplayerTests
 	// Multiplayer menu's Shootout, the handshake and the VS screen, then rounds of walking to their own shooting spot
 	// (its hotspot marks it), where the rack hands them a ball, and a jump shot; the rest of the one-minute clock, the
 	// leveling screen, the winner's scratch card, the end screen and its Rematch, and the first seconds of the rematch.
-	const string Opening = @"wait 15
-look
+	const string Opening = @"look
 tap 3D Menus/Main/Multiplayer
 wait 1
 tap Menus/Multiplayer/Shootout
+look
 wait 3
 look
 wait 15
@@ -59,12 +59,15 @@ wait 25
 look
 ";
 
-	/// <summary>The script with that many shooting rounds; the wait after them keeps the end screens at the same time.</summary>
-	static string Script(int rounds)
+	/// <summary>
+	/// The script with that many shooting rounds, pressing Shootout late by that many seconds (so the other copy waits
+	/// under the connecting banner); the wait after the rounds keeps the end screens at the same time in both copies.
+	/// </summary>
+	static string Script(int rounds, int late)
 	{
-		StringBuilder s = new StringBuilder(Opening);
+		StringBuilder s = new StringBuilder("wait " + (15 + late) + "\n").Append(Opening);
 		for (int i = 0; i < rounds; i++) s.Append(Round);
-		s.Append("wait ").Append((55.6 - rounds * 9.47).ToString("F1", System.Globalization.CultureInfo.InvariantCulture)).Append('\n');
+		s.Append("wait ").Append((57.6 - late - rounds * 9.47).ToString("F1", System.Globalization.CultureInfo.InvariantCulture)).Append('\n');
 		return s.Append(Ending).ToString();
 	}
 
@@ -144,10 +147,10 @@ look
 		Copy alice = null, bob = null;
 		try
 		{
-			// Alice shoots five times, Bob three. Then Bob leaves the rematch through the pause button (its alert answers
-			// "Leave"), and Alice looks on.
-			alice = Start(hostDll, port, "Alice", Script(5) + "wait 15\nlook\nwait 2\n");
-			bob = Start(hostDll, port, "Bob", Script(3) + "tap HUD/Header/Pause Button\nwait 2\nlook\nwait 10\n");
+			// Bob presses Shootout two seconds after Alice. Alice shoots five times, Bob three. Then Bob leaves the
+			// rematch through the pause button (its alert answers "Leave"), and Alice looks on.
+			alice = Start(hostDll, port, "Alice", Script(5, 0) + "wait 15\nlook\nwait 2\n");
+			bob = Start(hostDll, port, "Bob", Script(3, 2) + "tap HUD/Header/Pause Button\nwait 2\nlook\nwait 10\n");
 
 			// Bounded: both scripts take under three minutes; neither copy may run past four.
 			Stopwatch clock = Stopwatch.StartNew();
@@ -160,6 +163,11 @@ look
 
 			string a = alice.Text, b = bob.Text;
 			string both = "\n--- Alice ---\n" + a + "\n--- Bob ---\n" + b;
+
+			// Alice waits for Bob under the connecting banner, which the new game takes away.
+			Assert.Contains("text Connecting/Connecting Text = \"Connecting...\"", a);
+			int vs = a.IndexOf("screen VS UI"), end = a.IndexOf("Game Over FinishedShootout");
+			Assert.True(vs > 0 && end > vs && !a.Substring(vs, end - vs).Contains("Connecting..."), "the banner goes with the new game" + both);
 
 			// The handshake: each heard the other's READY and ACK, exactly one is the server, the clocks synced.
 			foreach (string log in new[] { a, b })
