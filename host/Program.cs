@@ -63,8 +63,19 @@ namespace GameHost
 		/// <summary>Runs the loop for that many seconds, like Engine.Run, a paced frame at a time.</summary>
 		static void RunFor(float seconds)
 		{
-			int frames = Mathf.Max(1, Mathf.RoundToInt(seconds / Engine.FrameLength));
+			int frames = Frames(seconds);
 			for (int i = 0; i < frames && !Engine.QuitRequested; i++) Step();
+		}
+
+		/// <summary>How many frames that many seconds take; at least one.</summary>
+		static int Frames(float seconds) { return Mathf.Max(1, Mathf.RoundToInt(seconds / Engine.FrameLength)); }
+
+		/// <summary>Splits "PATH SECONDS" (a path may hold spaces) into the path and the seconds.</summary>
+		static string PathAndSeconds(string rest, out float seconds)
+		{
+			int last = rest.LastIndexOf(' ');
+			seconds = float.Parse(rest.Substring(last + 1), Inv);
+			return rest.Substring(0, last).Trim();
 		}
 
 		/// <summary>Plays one command line; unknown commands and missing objects are reported on output.</summary>
@@ -79,21 +90,11 @@ namespace GameHost
 			{
 			case "wait": RunFor(float.Parse(rest, Inv)); break;
 			case "tap": Press(rest, 0f, output); break;
-			case "hold":
-				{
-					int last = rest.LastIndexOf(' ');
-					Press(rest.Substring(0, last).Trim(), float.Parse(rest.Substring(last + 1), Inv), output);
-					break;
-				}
+			case "hold": { float seconds; string path = PathAndSeconds(rest, out seconds); Press(path, seconds, output); break; }
 			case "down": { float[] p = Numbers(rest); LiftFinger(); Engine.TouchDown(p[0], p[1]); Step(); break; }
 			case "move": { float[] p = Numbers(rest); Engine.TouchMove(p[0], p[1]); Step(); break; }
 			case "up": Engine.TouchUp(); Step(); break;
-			case "walkto":
-				{
-					int last = rest.LastIndexOf(' ');
-					WalkTo(rest.Substring(0, last).Trim(), float.Parse(rest.Substring(last + 1), Inv), output);
-					break;
-				}
+			case "walkto": { float seconds; string path = PathAndSeconds(rest, out seconds); WalkTo(path, seconds, output); break; }
 			case "key": Engine.KeyPress((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); Step(); Step(); break;
 			case "look": Look(output); break;
 			default: output.WriteLine("? unknown command: " + line); break;
@@ -119,7 +120,7 @@ namespace GameHost
 			LiftFinger();
 			Engine.TouchDown(stick.Value.x, stick.Value.y);
 			Step();
-			int frames = Mathf.Max(1, Mathf.RoundToInt(seconds / Engine.FrameLength));
+			int frames = Frames(seconds);
 			for (int i = 0; i < frames && !Engine.QuitRequested; i++)
 			{
 				GameObject target = GameObject.Find(path);

@@ -14,7 +14,7 @@ using Xunit;
 /// </summary>
 public class MultiplayerTests
 {
-	// Both copies play the same script, in real time (the start paces its frames): the intro and title, the
+	// Both copies play these scripts, in real time (the start paces its frames): the intro and title, the
 	// Multiplayer menu's Shootout, the handshake and the VS screen, then rounds of walking to their own shooting spot
 	// (its hotspot marks it), where the rack hands them a ball, and a jump shot; the rest of the one-minute clock, the
 	// leveling screen, the winner's scratch card, the end screen and its Rematch, and the first seconds of the rematch.
