@@ -93,7 +93,7 @@ namespace GameHost
 			case "hold": { float seconds; string path = PathAndSeconds(rest, out seconds); Press(path, seconds, output); break; }
 			case "down": { float[] p = Numbers(rest); LiftFinger(); Engine.TouchDown(p[0], p[1]); Step(); break; }
 			case "move": { float[] p = Numbers(rest); Engine.TouchMove(p[0], p[1]); Step(); break; }
-			case "up": Engine.TouchUp(); Step(); break;
+			case "up": Engine.TouchUp(); Step(); Step(); break;
 			case "walkto": { float seconds; string path = PathAndSeconds(rest, out seconds); WalkTo(path, seconds, output); break; }
 			case "key": Engine.KeyPress((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); Step(); Step(); break;
 			case "look": Look(output); break;
@@ -101,11 +101,15 @@ namespace GameHost
 			}
 		}
 
-		/// <summary>The engine stand-in has one finger: a finger still down (a held joystick) is lifted first.</summary>
+		/// <summary>
+		/// The engine stand-in has one finger: a finger still down (a held joystick) is lifted first, two frames before the
+		/// next touch, as the joystick looks for a new touch two frames after a release.
+		/// </summary>
 		static void LiftFinger()
 		{
 			if (Input.touchCount == 0 || !Inputx.InputDown()) return;
 			Engine.TouchUp();
+			Step();
 			Step();
 		}
 
@@ -131,8 +135,7 @@ namespace GameHost
 				Engine.TouchMove(stick.Value.x + push.x, stick.Value.y + push.y);
 				Step();
 			}
-			Engine.TouchUp();
-			Step();
+			LiftFinger();
 		}
 
 		static float[] Numbers(string s)
