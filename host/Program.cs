@@ -93,7 +93,7 @@ namespace GameHost
 			case "hold": { float seconds; string path = PathAndSeconds(rest, out seconds); Press(path, seconds, output); break; }
 			case "down": { float[] p = Numbers(rest); LiftFinger(); Engine.TouchDown(p[0], p[1]); Step(); break; }
 			case "move": { float[] p = Numbers(rest); Engine.TouchMove(p[0], p[1]); Step(); break; }
-			case "up": Engine.TouchUp(); Step(); Step(); break;
+			case "up": Release(); break;
 			case "walkto": { float seconds; string path = PathAndSeconds(rest, out seconds); WalkTo(path, seconds, output); break; }
 			case "key": Engine.KeyPress((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); Step(); Step(); break;
 			case "look": Look(output); break;
@@ -101,13 +101,16 @@ namespace GameHost
 			}
 		}
 
-		/// <summary>
-		/// The engine stand-in has one finger: a finger still down (a held joystick) is lifted first, two frames before the
-		/// next touch, as the joystick looks for a new touch two frames after a release.
-		/// </summary>
+		/// <summary>The engine stand-in has one finger: a finger still down (a held joystick) is lifted first.</summary>
 		static void LiftFinger()
 		{
 			if (Input.touchCount == 0 || !Inputx.InputDown()) return;
+			Release();
+		}
+
+		/// <summary>Lets go and steps two frames, as the joystick looks for a new touch two frames after a release.</summary>
+		static void Release()
+		{
 			Engine.TouchUp();
 			Step();
 			Step();
@@ -154,9 +157,7 @@ namespace GameHost
 			Step();
 			Step();
 			if (seconds > 0f) RunFor(seconds);
-			Engine.TouchUp();
-			Step();
-			Step();
+			Release();
 			return true;
 		}
 
