@@ -24,8 +24,9 @@ public class AchievementManager : SingletonScript<AchievementManager> {
 		}
 		OpenKitManager.i.UnlockAchievement (a.OKName);
 		PlayerPrefsx.SetString ("Achievement-"+name, completion.ToString ("n0"));
-		// Only 100 or more sets the flag that Awake reads on the next startup.
+		// Only 100 or more sets the flag, both now and for Awake on the next startup.
 		if (completion >= 100) {
+			a.completed = true;
 			PlayerPrefs.SetInt (name, 1);
 		}
 	}

@@ -23,7 +23,7 @@ public class AudioSourcex {
     }
 
     public static void PlayCrumbAtTransform(AudioCrumb crumb, Transform transform) {
-        PlayClipAtTransform(crumb.clip, transform, crumb.volume);
+        PlayClipAtTransform(crumb.clip, transform, crumb.volume, crumb.pitch);
     }
     public static void PlayClipAtPosition(AudioClip clip, Vector3 position, float volume, float pitch) {
         GameObject holder = SingletonScript<AudioManager>.i.PlayClip(clip, position, volume, pitch);

@@ -1,6 +1,6 @@
 /// <summary>
 /// The game events that missions and daily challenges count. Challenge.targetEvent is
-/// serialized, and challenges parsed from the CSV keep 0, so 0 is None and never counts.
+/// serialized, and parsed from the challenge CSV by name or number; 0 is None and never counts.
 /// </summary>
 public enum ChallengeEvent {
 	None = 0,

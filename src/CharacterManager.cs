@@ -431,8 +431,8 @@ public class CharacterManager : SingletonScript<CharacterManager>
         {
             if ( TeamUnlocked( team.id ) )
             {
-                // The shoes of unlocked players come first and are not sorted. Because the loop
-                // below also adds every non-rare shoe, a shoe can appear twice in this list.
+                // The shoes of unlocked players come first and are not sorted; the loop below
+                // skips the ones already listed here.
                 retVal.Add( ShoesForID( team.players[0] ) );
                 retVal.Add( ShoesForID( team.players[1] ) );
             }
@@ -452,7 +452,7 @@ public class CharacterManager : SingletonScript<CharacterManager>
 
         foreach ( Shoes spec in rareItems )
         {
-            if ( !spec.rareItem || ShoesUnlocked( spec.id ) )
+            if ( ( !spec.rareItem || ShoesUnlocked( spec.id ) ) && !retVal.Contains( spec ) )
             {
                 retVal.Add( spec );
             }

@@ -53,8 +53,8 @@ public class DailyChallengeManager : SingletonScript<DailyChallengeManager> {
     public void NewGame () {
         // Progress resets each game, but the completed flag carries over between games.
         currentMetadata = 0;
-        // A time limit of zero or less runs the game with the clock off.
-        if (currentChallenge.timeLimit > 0) {
+        // No current challenge, or a time limit of zero or less, runs the game with the clock off.
+        if (currentChallenge != null && currentChallenge.timeLimit > 0) {
             SingletonScript<CourtManager>.i.GameClockActive = true;
             SingletonScript<CourtManager>.i.GameClock = currentChallenge.timeLimit;
         } else {
@@ -139,6 +139,7 @@ public class DailyChallengeManager : SingletonScript<DailyChallengeManager> {
                 Challenge d = new Challenge();
                 d.id = fields[0];
                 d.description = fields[1];
+                d.targetEvent = (ChallengeEvent)Enum.Parse(typeof(ChallengeEvent), fields[2], true);
                 d.targetEventMetadata = fields[3];
                 d.targetScore = Utilityx.ParseInt(fields[4]);
                 d.timeLimit = Utilityx.ParseInt(fields[5]);

@@ -66,12 +66,14 @@ public class Decals : SingletonScript<Decals> {
             uvs[index + 1] = new Vector3(0, 1);
             uvs[index + 2] = new Vector3(0, 0);
             uvs[index + 3] = new Vector3(0, 0);
-            uvs[index + 4] = new Vector3(0, 1);
+            uvs[index + 4] = new Vector3(1, 0);
             uvs[index + 5] = new Vector3(1, 1);
 
             index += 6;
         }
-        // The filter holds this same mesh object, so filling it after assignment still shows.
+        // The filter holds this same mesh object, so filling it after assignment still shows. The
+        // mesh the last Add built is destroyed first, so meshes don't pile up.
+        if (meshFilter.sharedMesh) Destroy(meshFilter.sharedMesh);
         meshFilter.sharedMesh = mesh;
         mesh.vertices = verts;
         mesh.uv = uvs;

@@ -29,16 +29,19 @@ public class DesaturateEffect : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Reuses m2Create while it still uses shader s, otherwise builds a new one; returns null when
-	/// the shader is missing or unsupported.
+	/// Reuses m2Create while it still uses shader s, otherwise destroys it and builds a new one;
+	/// returns null when the shader is missing or unsupported.
 	/// </summary>
 	public Material CheckShaderAndCreateMaterial (Shader s, Material m2Create) {
 		if (m2Create && m2Create.shader == s) {
 			return m2Create;
 		}
+		if (m2Create) {
+			DestroyImmediate (m2Create);
+		}
 		
 		if (!s) {
-			Debug.LogWarning("PostEffects: missing shader for " + m2Create.ToString());
+			Debug.LogWarning("PostEffects: missing shader for " + ToString());
 			return null;
 		}
 		if (!s.isSupported) {
@@ -69,7 +72,7 @@ public class DesaturateEffect : MonoBehaviour {
 	
 	bool CheckResources (){
 		desaturateMaterial = CheckShaderAndCreateMaterial (desaturateShader, desaturateMaterial);
-		return true;
+		return desaturateMaterial != null;
 	}
 
 	void OnRenderImage (RenderTexture source, RenderTexture destination){

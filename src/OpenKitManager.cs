@@ -106,9 +106,10 @@ public class OpenKitManager : SingletonScript<OpenKitManager>
 		score.SubmitScoreNatively((bool success, string errorMessage) =>{
 			if (success)
 			{
-				// The score is kept only on success, so the merged list shows what the server
-				// accepted.
-				ourScoreDict[leaderboardID] = score;
+				// The score is kept only on success, and only when it beats the stored best, so the
+				// merged list shows the best the server accepted.
+				if (!ourScoreDict.ContainsKey(leaderboardID) || ourScoreDict[leaderboardID].scoreValue < score.scoreValue)
+					ourScoreDict[leaderboardID] = score;
 				scoresDidUpdate = true;
 			}
 		});

@@ -100,10 +100,10 @@ public class PlayServicesHighScoreManager : SingletonScript<PlayServicesHighScor
 
 	private void loadScoresSucceededEvent( List<GPGScore> scores )
 	{
-		// An empty reply carries no leaderboard id, so it neither fills the caches nor counts down
-		// the pending requests.
-		if(scores.Count == 0) 
-			return;
+		// A reply replaces that board's friend scores. An empty reply carries no leaderboard id, so
+		// it fills no cache, but it still counts down the pending requests.
+		if(scores.Count > 0) 
+			friendlyLeaderboardsDict[scores[0].leaderboardId] = new List<GPGScore>();
 		
 		string pId = PlayerId();
 		foreach(GPGScore score in scores){
@@ -140,6 +140,8 @@ public class PlayServicesHighScoreManager : SingletonScript<PlayServicesHighScor
 	private void loadScoresFailed( string a, string b )
 	{ 
 		UnityEngine.Debug.Log("loadScoresFailed: " + a + " " + b);
+		// A failed board counts down the pending requests as an empty reply does.
+		loadScoresSucceededEvent(new List<GPGScore>());
 	}
 
 	/// <summary>

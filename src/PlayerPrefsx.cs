@@ -76,10 +76,12 @@ public class PlayerPrefsx : MonoBehaviour{
 
     public static string[] GetStringArray(string key)
     {
-        // Checks the raw key, then reads through the hash check.
+        // Checks the raw key, then reads through the hash check; an empty string, as saved for an
+        // empty array or read back after a failed check, gives no items.
         if (PlayerPrefs.HasKey(key))
         {
-            return PlayerPrefsx.GetString(key).Split('|');
+            string joined = PlayerPrefsx.GetString(key);
+            return joined.Length == 0 ? new string[0] : joined.Split('|');
         }
 
         return new string[0];
@@ -106,7 +108,7 @@ public class PlayerPrefsx : MonoBehaviour{
     {
         if (PlayerPrefs.HasKey(key))
         {
-            string[] arrayString = PlayerPrefsx.GetString(key).Split('|');
+            string[] arrayString = PlayerPrefsx.GetString(key).Split(new char[] { '|' }, System.StringSplitOptions.RemoveEmptyEntries);
             List<string> arrayList = new List<string>(arrayString);
             List<int> outputIntArrayList = new List<int>();
 

@@ -12,12 +12,12 @@ public class SurfaceParticleEmitter : MonoBehaviour {
 		while (true) {
 			// Waits a frame and retries while references are unassigned, so they can be set after
 			// Start.
-			if (meshFilter == null || emitter == null) {
+			if (meshFilter == null || meshRenderer == null || emitter == null) {
 				yield return null;
 				continue;
 			}
 			Mesh mesh = meshFilter.mesh;
-			Vector3 pos = mesh.vertices[Random.Range(0, mesh.vertices.Length - 1)];
+			Vector3 pos = mesh.vertices[Random.Range(0, mesh.vertices.Length)];
 			// The vertex stays in mesh space and is offset only by the renderer's position.
 			// Rotation and scale are not applied.
 			emitter.Emit(meshRenderer.transform.position + pos, Vector3.zero, 1, 1, Color.white, Random.Range(0f, 359f), 0);

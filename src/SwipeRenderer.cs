@@ -207,7 +207,8 @@ public class SwipeRenderer : SingletonScript<SwipeRenderer> {
 			counter ++;
 
 			//Shrink each point towards zero. This makes the trail shrink whilst preserving its shape.
-			p.size -= (Time.deltaTime / Time.timeScale) * 0.4f;
+			// The unscaled time since the last rebuild is the frames added up in deltaTime plus this one.
+			p.size -= (deltaTime + Time.deltaTime / Time.timeScale) * 0.4f;
 			if(p.size < 0.001f) {
 				p.size = 0f;
 			}

@@ -11,9 +11,9 @@ public class Utilityx : MonoBehaviour
 	public static bool FirstLaunchOfTheDay()
 	{
 		int lastDate = PlayerPrefs.GetInt("LastLaunchDate", 0);
-		// LastLaunchDate must be stored elsewhere in this same year+month+day sum form; this
-		// method only reads it, and an unset value reads as 0.
-		int currentDate = System.DateTime.Today.Year + System.DateTime.Today.Month + System.DateTime.Today.Day;
+		// LastLaunchDate must be stored elsewhere in this same yyyymmdd form; this method only
+		// reads it, and an unset value reads as 0.
+		int currentDate = System.DateTime.Today.Year * 10000 + System.DateTime.Today.Month * 100 + System.DateTime.Today.Day;
 		return currentDate != lastDate;
 	}
 	
@@ -208,8 +208,9 @@ public class Utilityx : MonoBehaviour
 	//We need it when we're doing stuff during pause though
 	public static float DeltaTime()
 	{
-		// At timeScale 0.5, a deltaTime of 0.008 gives 0.016.
-		return Time.deltaTime / Time.timeScale;
+		// At timeScale 0.5, a deltaTime of 0.008 gives 0.016; at timeScale 0 the engine's unscaled
+		// frame time is used, as there is nothing to divide.
+		return Time.timeScale > 0f ? Time.deltaTime / Time.timeScale : Time.unscaledDeltaTime;
 	}
 
 	public static int ParseInt(string value)

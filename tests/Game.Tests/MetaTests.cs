@@ -485,4 +485,100 @@ public class MetaTests : EngineTestBase
 		Assert.Equal(1, packs.packs[0].Count);
 		Assert.True(CurrencyManager.i.DoubleCoins);
 	}
+
+	#region Issue 20
+
+	[Fact]
+	public void EachVisibleShoeIsListedOnce()
+	{
+		CharacterManager cm;
+		using (Engine.Loading()) cm = GameHost.CharacterData.AddCharacterManager();
+		cm.UnlockTeam(1001);
+		List<Shoes> visible = cm.VisibleShoes();
+		Assert.Equal(cm.shoes.Length, visible.Count);
+		Assert.Equal(visible.Count, new HashSet<Shoes>(visible).Count);
+	}
+
+	[Fact]
+	public void ADailyChallengeGameStartsWithoutAChallengeAndRowsKeepTheirEvent()
+	{
+		CourtManager court;
+		DailyChallengeManager daily;
+		using (Engine.Loading())
+		{
+			GameObject go = new GameObject("Game");
+			Game(go, GameType.Challenge);
+			court = go.AddComponent<CourtManager>();
+			daily = go.AddComponent<DailyChallengeManager>();
+		}
+		court.GameClockActive = true;
+		daily.NewGame();
+		Assert.False(court.GameClockActive);
+
+		daily.SetDatabase("ID,Description,Event,Metadata,Score,Time\nDC_1,Make 5 dunks,Dunks,,5,60\nDC_2,Score 50,1,,50,0\n");
+		Assert.Equal(ChallengeEvent.Dunks, daily.challenges[0].targetEvent);
+		Assert.Equal(ChallengeEvent.Points, daily.challenges[1].targetEvent);
+	}
+
+	[Fact]
+	public void ADesaturateEffectWithoutItsShaderCopiesTheImagePlain()
+	{
+		DesaturateEffect fx = new GameObject("Camera", typeof(Camera)).AddComponent<DesaturateEffect>();
+		MethodInfo render = typeof(DesaturateEffect).GetMethod("OnRenderImage", BindingFlags.NonPublic | BindingFlags.Instance);
+		render.Invoke(fx, new object[] { null, null });
+		fx.desaturateShader = Shader.Find("Hidden/Desaturate");
+		render.Invoke(fx, new object[] { null, null });
+	}
+
+	[Fact]
+	public void PauseTimeStillAdvancesAtTimeScaleZero()
+	{
+		Time.timeScale = 0f;
+		Engine.Step();
+		Assert.Equal(Engine.FrameLength, Utilityx.DeltaTime(), 4);
+	}
+
+	static GPGScore NewScore(string board, string player, long value)
+	{
+		return new GPGScore { leaderboardId = board, playerId = player, displayName = player, value = value };
+	}
+
+	[Fact]
+	public void PlayServicesScoresUpdateForAnEmptyBoardAndKeepAFriendsNewestScore()
+	{
+		PlayServicesHighScoreManager scores = new GameObject("Scores").AddComponent<PlayServicesHighScoreManager>();
+		PlayGameServices.authenticate();
+		int updates = 0;
+		Action counted = () => updates++;
+		PlayServicesHighScoreManager.scoresUpdated += counted;
+		try
+		{
+			scores.UpdateScores(new[] { "EMPTY_BOARD" });
+			Engine.Run(0.1f);
+			Assert.Equal(1, updates);
+
+			// the plug-in's replies to two requests, after the friend beat their score
+			MethodInfo reply = typeof(GPGManager).GetMethod("RaiseLoadScoresSucceeded", BindingFlags.NonPublic | BindingFlags.Static);
+			reply.Invoke(null, new object[] { new List<GPGScore> { NewScore("BOARD", "friend", 10) } });
+			reply.Invoke(null, new object[] { new List<GPGScore> { NewScore("BOARD", "friend", 30) } });
+			List<GPGScore> board = scores.AllScorers("BOARD", -1);
+			Assert.Single(board);
+			Assert.Equal(30, board[0].value);
+		}
+		finally { PlayServicesHighScoreManager.scoresUpdated -= counted; }
+	}
+
+	[Fact]
+	public void ADecalsSecondTriangleMapsItsCornersToTheTexturesCorners()
+	{
+		GameObject go = new GameObject("Decals");
+		Decals decals = go.AddComponent<Decals>();
+		decals.meshFilter = go.AddComponent<MeshFilter>();
+		decals.Add(Vector3.zero, Vector3.up, 1f);
+		// vertices 3, 4, 5 are corners 2, 3, 0
+		Vector2[] uv = decals.meshFilter.sharedMesh.uv;
+		Assert.Equal(new[] { 0f, 0f, 1f, 0f, 1f, 1f }, new[] { uv[3].x, uv[3].y, uv[4].x, uv[4].y, uv[5].x, uv[5].y });
+	}
+
+	#endregion
 }

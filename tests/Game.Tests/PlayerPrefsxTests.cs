@@ -21,4 +21,18 @@ public class PlayerPrefsxTests : EngineTestBase
 		Engine.Reset();
 		Assert.Equal("Ace", PlayerPrefsx.GetString("Name"));
 	}
+
+	[Fact]
+	public void EmptyArraysAndOnesFailingTheirCheckReadBackEmpty()
+	{
+		PlayerPrefsx.SetStringArray("Names", new string[0]);
+		Assert.Empty(PlayerPrefsx.GetStringArray("Names"));
+		PlayerPrefsx.SetIntArray("Ids", new int[0]);
+		Assert.Empty(PlayerPrefsx.GetIntArray("Ids"));
+
+		PlayerPrefsx.SetIntArray("Ids", new[] { 1000, 1002 });
+		Assert.Equal(new[] { 1000, 1002 }, PlayerPrefsx.GetIntArray("Ids"));
+		PlayerPrefs.SetString("Ids", "1000|1002|1004");
+		Assert.Empty(PlayerPrefsx.GetIntArray("Ids"));
+	}
 }
