@@ -35,9 +35,9 @@ public class AnimationManager : SingletonScript<AnimationManager>
 
 	public int GetRandomDunkNum(bool isMainPlayer)
 	{
-		// Only -1 turns forcing off, so with the default of 0 every player gets forced dunk 1000
-		// and the checks below are skipped.
-		if(forceDunkNum != -1)
+		// Forcing is a debug switch: only with debugForceDunk set does every player get the forced
+		// dunk, and the checks below are skipped.
+		if(debugForceDunk)
 		{
 			// Forced dunks come back offset by 1000, so forceDunkNum 3 returns 1003.
 			return 1000+forceDunkNum;

@@ -158,6 +158,10 @@ public class BallManager : SingletonScript<BallManager> {
 	public Ball CreateBall(Vector3 position, int ballID)
 	{
 		Ball ball=SpawnBall(ballID);
+		if(ball==null)
+		{
+			return null;
+		}
 		ball.transform.position=position;
 		ball.transform.rotation=Quaternion.identity;
 		

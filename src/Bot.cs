@@ -226,7 +226,7 @@ public class Bot : MonoBehaviour {
 				float tdistance = (player.transform.position - player.Teammate.transform.position).sqrMagnitude;
 				float odistance = (targetPlayer.transform.position - transform.position).sqrMagnitude;
 				
-				List<Player> playersInTheWay = PlayersInPath(player.transform.position - player.Teammate.transform.position, true);
+				List<Player> playersInTheWay = PlayersInPath(player.Teammate.transform.position - player.transform.position, true);
 				bool opponentInPath = playersInTheWay.Contains(targetPlayer);
 				
 				int frequency = 5;

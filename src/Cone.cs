@@ -113,7 +113,7 @@ public class Cone : MonoBehaviour {
       UpdateShadow();
       // Overrides the color UpdateShadow set just above, so these two calls must stay in this
       // order.
-      shadowMat.color = Color.Lerp(shadowStartCol, Colorx.transparentWhite, 1-timer/length);
+      shadowMat.color = Color.Lerp(shadowStartCol, Colorx.transparentWhite, timer/length);
       timer += Time.deltaTime;
       yield return null;
     }

@@ -34,8 +34,8 @@ public class Court : MonoBehaviour {
   }
   
   void OnDisable() {
-    // Disabling any court clears current, even if another court set it later.
-    current = null;
+    // Only the current court clears current, so enabling another first keeps it.
+    if (current == this) current = null;
   }
 
   // Use this for initialization
@@ -83,9 +83,9 @@ public class Court : MonoBehaviour {
     
     // make sensible
     if (Mathf.Abs(pos.z) < current.depth*0.25f) {
-      // For team 0 near the centre line (|z| under 25% of depth), x is held to 20 to 40% of width.
-      // With width 100 that is 20 to 40.
-      pos.x = Mathf.Clamp(pos.x, current.width*0.2f*dirMult, current.width*0.4f*dirMult);
+      // Near the centre line (|z| under 25% of depth), |x| is held to 20 to 40% of width.
+      // With width 100 that is 20 to 40 for team 0 and -40 to -20 for team 1.
+      pos.x = Mathf.Clamp(pos.x*dirMult, current.width*0.2f, current.width*0.4f)*dirMult;
     }
     return pos;
   }

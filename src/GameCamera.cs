@@ -184,8 +184,9 @@ public partial class GameCamera : SingletonScript<GameCamera> {
 
         Transform panStartTransform = transform;
         Transform panTargetTransform;
+        GameObject endGO = null;
         if (!firstPersonView) {
-            GameObject endGO = new GameObject();
+            endGO = new GameObject();
             Vector3 endGOPos = endGO.transform.position;
             Quaternion endGORot = endGO.transform.rotation;
             FollowingPlayerPosAndRot(PlayerManager.i.MainPlayer, ref endGOPos,  ref endGORot);
@@ -211,6 +212,7 @@ public partial class GameCamera : SingletonScript<GameCamera> {
 
         // The extra 0.05 s lets the pan and zoom finish before the state is released.
         yield return new WaitForSeconds(panLength + 0.05f);
+        if (endGO != null) Destroy(endGO);
 
         // Only releases Action; a skip or another state set during the pan is left as it is.
         if (state == State.Action) state = State.Idle;
@@ -297,7 +299,7 @@ public partial class GameCamera : SingletonScript<GameCamera> {
             Vector3 pos = transform.position;
             Quaternion rot = transform.rotation;
 
-            if (followingPlayer != null) FollowingPlayerPosAndRot(PlayerManager.i.MainPlayer, ref pos, ref rot);
+            if (followingPlayer != null) FollowingPlayerPosAndRot(followingPlayer, ref pos, ref rot);
 
             transform.position = pos;
             transform.rotation = rot;

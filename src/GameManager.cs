@@ -786,9 +786,8 @@ public class GameManager : SingletonScript<GameManager>
 			{
 				PlayerManager.i.MainPlayer.Teammate.HoldingBall.Free();
 			}
-			// This destroys the Player component, not its GameObject, unlike the enemy toggle
-			// below.
-			Destroy (PlayerManager.i.MainPlayer.Teammate);
+			// The whole bot goes, as with the enemy toggle below.
+			Destroy (PlayerManager.i.MainPlayer.Teammate.gameObject);
 			PlayerManager.i.MainPlayer.Teammate = null;
 		}
 	}
@@ -1268,7 +1267,7 @@ public class GameManager : SingletonScript<GameManager>
 		
 		// we call retrybutton.Show() here, but since we're paused, it will still
 		// be hidden until we unpause, which is what we want.
-		retryButton.Hide();
+		retryButton.Show();
 	}
 	
 	// called by pausescreen button. there is currently a quit button on gameover but
@@ -1372,7 +1371,7 @@ public class GameManager : SingletonScript<GameManager>
 			
 			if (difficulty == GameDifficulty.Easy)
 			{
-				baseCoins = -6;
+				baseCoins = 100;
 			}
 			else if (difficulty == GameDifficulty.Medium)
 			{
@@ -1385,8 +1384,7 @@ public class GameManager : SingletonScript<GameManager>
 			
 			if (!didWin)
 			{
-				// Integer division rounds toward zero: a 300 coin loss pays 150, and -6 becomes
-				// -3.
+				// Integer division rounds toward zero: a 300 coin loss pays 150.
 				baseCoins = baseCoins / 2;
 			}
 		}

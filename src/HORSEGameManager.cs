@@ -281,7 +281,7 @@ public class HORSEGameManager : SingletonScript<HORSEGameManager>
 		
 		// This restores normal movement speed after the 1.2x speed used for the swap walk, then
 		// unlocks the player.
-		player.SetMovementSpeed(1);
+		player.SetMovementSpeed(player.BaseSpeed);
 		player.SetControlState(PlayerAgent.MovementType.Free);
 	}
 	

@@ -132,7 +132,7 @@ public class Hotspot : MonoBehaviour
             }
         }
 
-        // A shot started inside latches shotFromInside, and it is never cleared afterwards.
+        // A shot started inside latches shotFromInside until the shot misses.
         if (p != null && p.HoldingBall != null)
         {
             if (p.IsShooting())
@@ -277,6 +277,7 @@ public class Hotspot : MonoBehaviour
     public void Miss()
     {
         ballInside = null;
+        shotFromInside = false;
         StartCoroutine("PlayerExitHelper");
 
         mesh.material.color = outsideColor;

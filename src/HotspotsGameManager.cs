@@ -275,7 +275,8 @@ public class HotspotsGameManager : SingletonScript<HotspotsGameManager>
     private IEnumerator DunkRoundHelper() {
         yield return new WaitForSeconds(1);
         while(dunkRound) {
-            // The loop only exits when a later StartRound(false) clears dunkRound.
+            // The loop exits when a later StartRound(false) clears dunkRound, and the round's end
+            // stops it.
             if (SingletonScript<BallRacks>.i.hotspotRack.VisibleBalls==0 && CurrentActivePlayer().HoldingBall==null) {
                 // Check if player is actually in possesion of a ball
                 yield return new WaitForSeconds(1);
@@ -299,6 +300,7 @@ public class HotspotsGameManager : SingletonScript<HotspotsGameManager>
         roundActive = false;
 
         StopCoroutine("RoundHelper");
+        StopCoroutine("DunkRoundHelper");
 
         ClearCourt();
 
@@ -416,7 +418,7 @@ public class HotspotsGameManager : SingletonScript<HotspotsGameManager>
         } else {
             player.playerAnimator.SetIdle(0);
         }
-        player.SetMovementSpeed(1);
+        player.SetMovementSpeed(player.BaseSpeed);
         player.SetControlState(PlayerAgent.MovementType.Free);
     }
 

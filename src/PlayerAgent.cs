@@ -123,9 +123,9 @@ public class PlayerAgent : MonoBehaviour
                 targetPos = targetBall.transform.position;
                 targetPos.y = 0.0f;
             }
-            // A new destination is set only when the agent has no path, the last one completed and
-            // none is pending, which avoids re-pathing each frame.
-            if (!hasPath && pathStatus == NavMeshPathStatus.PathComplete && !agent.pathPending)
+            // A new destination is set when the agent has no path (or chases a ball), the last one
+            // completed and none is pending, which avoids re-pathing each frame to a fixed point.
+            if ((targetBall || !hasPath) && pathStatus == NavMeshPathStatus.PathComplete && !agent.pathPending)
             {
                 agent.SetDestination(targetPos);
             }
@@ -172,6 +172,7 @@ public class PlayerAgent : MonoBehaviour
         agent.updateRotation = true;
         arrivedAtTargetCallback = callback;
         agentMoving = true;
+        agent.Resume();
         agent.SetDestination(targetPos);
     }
 
@@ -186,6 +187,7 @@ public class PlayerAgent : MonoBehaviour
         agent.updateRotation = true;
         arrivedAtTargetCallback = callback;
         agentMoving = true;
+        agent.Resume();
         // targetPos here is still the previous point; MoveToTarget replaces it with the ball
         // position on the next frame.
         agent.SetDestination(targetPos);
@@ -201,11 +203,13 @@ public class PlayerAgent : MonoBehaviour
         agent.updatePosition = false;
         agent.updateRotation = false;
         player.animator.SetFloat("Speed", 0.0f);
-        // The callback is cleared after being called, so it runs once per target.
+        // The callback is cleared before being called, so it runs once per target and a new
+        // target set by the callback keeps its own.
         if (arrivedAtTargetCallback != null)
         {
-            arrivedAtTargetCallback(player);
+            System.Action<Player> callback = arrivedAtTargetCallback;
             arrivedAtTargetCallback = null;
+            callback(player);
         }
     }
 

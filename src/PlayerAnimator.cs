@@ -345,6 +345,8 @@ public class PlayerAnimator : MonoBehaviour
                 animator.SetBool("Is Shooting", true);
                 animator.SetBool("Is Dunking", true);
                 DropBall();
+                // Stops a catch or grab fade that would raise the shooting layer again.
+                StopAllCoroutines();
                 animator.SetLayerWeight(1, 0.0f);
                 break;
             case State.Blocking:

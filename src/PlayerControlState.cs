@@ -45,6 +45,7 @@ public class PlayerControlState : MonoBehaviour
     public void SetTarget(GameObject obj, Vector3 point, System.Action<PlayerControlState> callback)
     {
         arrivedAtTargetCallback = callback;
+        targetBall = null;
         // An object target takes priority; the point is ignored and cleared.
         if (obj != null)
         {
@@ -136,16 +137,16 @@ public class PlayerControlState : MonoBehaviour
             }
             if (arrivedAtTargetCallback != null)
             {
-                arrivedAtTargetCallback(this);
+                System.Action<PlayerControlState> callback = arrivedAtTargetCallback;
                 arrivedAtTargetCallback = null;
+                callback(this);
             }
         }
         else
         {
             Debug.DrawLine(transform.position, targetPos, Color.red, 0.0f);
-            // Order of pursuit is point, object, ball, but AtTarget measures a ball first. With
-            // both a ball and a point set, it would walk to the point but test arrival against the
-            // ball.
+            // Order of pursuit is point, object, ball; each SetTarget clears the other kinds, so
+            // AtTarget measures the one being pursued.
             if (targetPos != Vector3x.Infinity)
             {
                 Vector3 dir = (targetPos - pos).normalized;

@@ -163,14 +163,14 @@ public class ShootoutGameManager : SingletonScript<ShootoutGameManager> {
 		else
 			player.playerAnimator.SetIdle(0);
 		
-		player.SetMovementSpeed( 1.0f );
+		player.SetMovementSpeed( player.BaseSpeed );
 		player.SetControlState(PlayerAgent.MovementType.Free);
 		player.FacePosition(CourtManager.i.RightBasket.transform.position);
 	}
 
 	// Performed when we return to Title or have finished the game
 	public void Reset() {
-		StopCoroutine("SpawnRacksHelper");
+		StopAllCoroutines();
 		ClearCourt();
 	}
 	

@@ -358,8 +358,13 @@ public class GameJobsTests : EngineTestBase
 		int players = PlayerManager.i.Players.Count;
 		Play("tap BallRacks/Practice Rack 1/Add Teammate", "wait 1");
 		Assert.NotNull(Main.Teammate);
+		GameObject mate = Main.Teammate.gameObject;
 		Play("tap BallRacks/Practice Rack 2/Add Opponent", "wait 1");
 		Assert.Single(PlayerManager.i.PlayersForTeamNum(1));
+		// the same button again takes the teammate off the court, bot and all
+		Play("tap BallRacks/Practice Rack 1/Add Teammate", "wait 1");
+		Assert.Null(Main.Teammate);
+		Assert.True(mate == null, "the teammate's object is gone");
 	}
 
 	[Fact]
@@ -424,7 +429,8 @@ public class GameJobsTests : EngineTestBase
 		PlayerPrefsx.SetInt("FinishedHotspotsTutorial", 1);
 		PlayerPrefsx.SetInt("CurrentMission", 5);
 		Scenes.Start();
-		UnityEngine.Random.seed = 7;
+		// dice on which the joystick's straight runs to the rack pass clear of the cones
+		UnityEngine.Random.seed = 10;
 		Assert.True(Until(() => Sees("screen 3D Menus/Main"), 30f), "main menu");
 		Mission mission = MissionManager.i.CurrentMission;
 		Assert.Equal(2, MissionManager.i.CurrentLevel);

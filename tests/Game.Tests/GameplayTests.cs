@@ -334,4 +334,120 @@ public class GameplayTests : EngineTestBase
 			Assert.Equal(0, Engine.Exceptions);
 		}
 	}
+
+	[Fact]
+	public void DunksCourtSpotsThePoolAndTheEasyRewardGiveWhatTheirCallersAsk()
+	{
+		CourtFixture f = new CourtFixture().Start();
+		// a dunk is drawn from the list unless the debug switch forces one
+		f.Characters.dunks = new Dunk[] { new Dunk { id = 1003, name = "Dunk" } };
+		Assert.Equal(1003, f.Animations.GetRandomDunkNum(false));
+		f.Animations.debugForceDunk = true;
+		f.Animations.forceDunkNum = 2;
+		Assert.Equal(1002, f.Animations.GetRandomDunkNum(false));
+
+		// team 1's spots near the centre line spread over 20 to 40% of the width on its half
+		List<float> xs = new List<float>();
+		for (int i = 0; i < 200; i++) { Vector3 p = Court.RandomPosition(1); if (Mathf.Abs(p.z) < Court.current.depth * 0.25f) xs.Add(p.x); }
+		Assert.All(xs, x => Assert.InRange(x, -40f, -20f));
+		Assert.Contains(xs, x => x < -25f);
+
+		// a spent pool (two balls, one out) or a ball id never pooled gives no ball
+		Assert.NotNull(f.Balls.CreateBall(new Vector3(0f, 5f, 5f)));
+		Assert.Null(f.Balls.CreateBall(new Vector3(0f, 5f, -5f)));
+		Assert.Null(f.Balls.CreateBall(Vector3.zero, 999));
+
+		// an easy arcade game pays coins, won or lost
+		new GameObject("MultiplayerManager").AddComponent<MultiplayerManager>();
+		new GameObject("CurrencyManager").AddComponent<CurrencyManager>();
+		f.Game.difficulty = GameDifficulty.Easy;
+		MultiplayerManager.i.winType = WinType.Lose;
+		Assert.Equal(50, f.Game.CoinsForScore(0));
+		Assert.Equal(0, Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ABotUnderPressureSeldomPassesIntoTheOpponentStandingInTheLane()
+	{
+		CourtFixture f = new CourtFixture().Start();
+		f.Game.difficulty = GameDifficulty.Hard;	// a pass is weighed on one decision in five
+		Bot bot = f.Opponent.GetComponent<Bot>();
+		int passes = 0;
+		for (int i = 0; i < 80; i++)
+		{
+			f.Place(f.Opponent, 10f, 0f);
+			f.Place(f.OpponentMate, 10f, 15f);
+			f.Place(f.Main, 10f, 4f);	// near enough to press, between the bot and its teammate
+			f.GiveBall(f.Opponent);
+			bot.TargetPlayer = f.Main;
+			bot.MakeDecision();
+			if (f.Opponent.IsPassing()) { passes++; Engine.Run(2f); }
+		}
+		// through a blocked lane it passes one time in eight of those: about 2 in 80, not 16
+		Assert.InRange(passes, 0, 7);
+		Assert.Equal(0, Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ScriptedWalksHeadForTheLastTargetGivenAndCallBackOnArrival()
+	{
+		CourtFixture f = new CourtFixture().Start();
+		Player p = f.Opponent;
+		p.SetControlState(PlayerAgent.MovementType.Locked);
+		// an arrival callback that sends the player on keeps the next arrival's callback
+		bool second = false;
+		p.SetTarget(null, new Vector3(20f, 0f, 10f), a => a.SetTarget(null, new Vector3(10f, 0f, 10f), b => second = true));
+		Assert.True(CourtFixture.RunUntil(() => second, 4f));
+
+		// a ball target is chased at once, not after the walk to the old point
+		p.SetTarget(null, new Vector3(40f, 0f, 20f), null);
+		Engine.Run(0.1f);
+		f.Ball.transform.position = new Vector3(0f, 0.5f, 0f);
+		Vector3 to = f.Ball.transform.position - p.transform.position;
+		float before = new Vector2(to.x, to.z).magnitude;
+		p.PlayerAgent.SetTargetBall(f.Ball, null);
+		Engine.Run(0.3f);
+		to = f.Ball.transform.position - p.transform.position;
+		Assert.True(new Vector2(to.x, to.z).magnitude < before - 2f);
+
+		// a point set after a ball is where the controls walk and arrive
+		PlayerControlState controls = f.Main.gameObject.AddComponent<PlayerControlState>();
+		f.Main.Move(Vector3.right);	// a step, so the controller knows it stands on the floor
+		Engine.Step();
+		bool there = false;
+		controls.SetTarget(f.Ball);
+		controls.SetTarget(null, new Vector3(-10f, 0f, -15f), c => there = true);
+		Assert.True(CourtFixture.RunUntil(() => { controls.MoveToTargets(); return there; }, 4f));
+		Assert.InRange(f.Main.transform.position.z, -16f, -14f);
+		Assert.Equal(0, Engine.Exceptions);
+	}
+
+	[Fact]
+	public void AHotspotLetsGoOfABallCarriedOutAfterAMissFromInside()
+	{
+		CourtFixture f = new CourtFixture().Start();
+		using (Events ev = new Events(f))
+		{
+			// the spot drops in under the player as he jumps, so the shot is taken from inside
+			f.Place(f.Main, 14f, -6f);
+			f.GiveBall(f.Main);
+			f.Main.ShootJump(Vector3.zero);
+			Hotspot spot = (Hotspot)UnityEngine.Object.Instantiate(GameHost.Prefabs.Hotspot("Hotspot"), new Vector3(14f, 0f, -6f), Quaternion.identity);
+			Engine.Run(0.3f);
+			Assert.True(spot.ShotFromInside);
+			f.Main.ShootRelease(false, -0.5f);
+			Assert.True(CourtFixture.RunUntil(() => ev.misses.Count > 0, 4f));
+			Engine.Run(1f);
+
+			// the next ball is carried in, then out before the shot
+			f.Balls.DespawnBall(f.Ball);
+			f.Ball = f.Balls.CreateBall(new Vector3(14f, 5f, -6f));
+			f.GiveBall(f.Main);
+			Assert.Contains(spot, f.Ball.shootoutBall.hotspots);
+			f.Place(f.Main, 0f, -6f);
+			Engine.Run(0.1f);
+			Assert.DoesNotContain(spot, f.Ball.shootoutBall.hotspots);
+			Assert.Equal(0, Engine.Exceptions);
+		}
+	}
 }
