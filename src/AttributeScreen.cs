@@ -145,7 +145,7 @@ public class AttributeScreen : UIScreen
             float valueWithShoes = value + (float)Math.Round(shoesStatValues[i] * 10.0, MidpointRounding.AwayFromZero) * 0.5f;
             float valueWithShoesAndBall = valueWithShoes + (float)Math.Round(ballStatValues[i] * 10.0, MidpointRounding.AwayFromZero) * 0.5f;
             
-            float index = 0.0f;
+            float index = 1.0f;
             foreach (Transform star in stars)
             {
                 if (value >= index)

@@ -34,12 +34,15 @@ public class ConnectingUI : SingletonScript<ConnectingUI> {
   }
   
   public void Show() {
+    // A slide-out still running would hide the banner just shown.
+    StopCoroutine("HideHelper");
     Utilityx.SetVisibility(transform, true);
     visible = true;
     SlideIn.SlideInTransform(transform, 0.4f, Vector3.up*0.6f);
   }
   
   public void Hide() {
+    visible = false;
     StartCoroutine("HideHelper");
   }
   
@@ -47,8 +50,8 @@ public class ConnectingUI : SingletonScript<ConnectingUI> {
     SlideOut.SlideOutTransform(transform, 0.4f, Vector3.up*0.6f);
     yield return new WaitForSeconds(0.4f);
     Utilityx.SetVisibility(transform, false);
-    // visible stays true during the 0.4 s slide-out, so events in that window still treat the
-    // banner as shown.
+    // visible is already false during the 0.4 s slide-out, so a connecting event in that window
+    // shows the banner again.
     visible = false;
   }
   

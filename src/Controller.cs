@@ -205,6 +205,8 @@ public class Controller : SingletonScript<Controller> {
 	}
 	
 	public void Show(bool immediately = false) {
+		// A slide-down still running would hide the joystick and buttons once it ends.
+		StopCoroutine("HideHelper");
 		isActive = true;
 		
 		if (immediately) {
@@ -249,7 +251,7 @@ public class Controller : SingletonScript<Controller> {
 			rightButton.Hide();
 		}
 		else {
-			StartCoroutine(HideHelper());
+			StartCoroutine("HideHelper");
 		}
 	}
 	

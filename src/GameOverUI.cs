@@ -42,6 +42,8 @@ public class GameOverUI : UIScreen {
 	
 	IEnumerator ShowHelper() {
 		visibleScore = CourtManager.i.LeftScore;
+		// The bonuses count at once, so a Hide during the display below loses none of them.
+		foreach (ScoreBonus bonus in BonusManager.i.Bonuses) CourtManager.i.LeftScore += bonus.amount;
 		
 		transform.SetVisibility(false);
 		yield return new WaitForSeconds(0.5f);
@@ -80,9 +82,8 @@ public class GameOverUI : UIScreen {
 		}
 		
 		yield return new WaitForSeconds(2.0f);
-		// This commits the score only after every flight has added its points. With three bonuses,
-		// the last flight starts 2s after the first and adds its points at about 2.4s, while this
-		// line runs at about 5s. Hiding before here leaves the score uncommitted.
+		// Every flight has added its points by now (with three bonuses the last lands at about
+		// 2.4s, this line runs at about 5s), so this writes the total committed at the start.
 		CourtManager.i.LeftScore = visibleScore;
 	}
 	
@@ -127,7 +128,8 @@ public class GameOverUI : UIScreen {
 	
 	public override void Hide() {
 		// Only a coroutine started by name can be stopped this way, which is why Show starts
-		// ShowHelper with a string. FlyHelper runs that have already started keep going.
+		// ShowHelper with a string. FlyHelper runs that have already started keep going. The
+		// score already holds the bonuses, which ShowHelper added when it began.
 		StopCoroutine("ShowHelper");
 		base.Hide();
 	}

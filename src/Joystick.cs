@@ -54,6 +54,8 @@ public class Joystick : SingletonScript<Joystick> {
 	
 	public void Hide() {
 		StopCoroutine("HandleTouchInput");
+		// The touch being tracked runs in its own coroutine, which stopping its caller leaves on.
+		StopCoroutine("HandleSingleInput");
 		StopCoroutine("HandleKeyInput");
 		StopCoroutine("BobbleHelper");
 		
@@ -91,8 +93,8 @@ public class Joystick : SingletonScript<Joystick> {
 					// stick.
 					if (Inputx.InputPosition(i).x < Screen.width*.5f && Inputx.InputPosition(i).y < Screen.height*.5f) {
 						// This waits until the touch ends; the break keeps other new touches from
-						// being taken in the same frame.
-						yield return StartCoroutine(HandleSingleInput(i));
+						// being taken in the same frame. Started by name so that Hide can stop it.
+						yield return StartCoroutine("HandleSingleInput", i);
 						break;
 					}
 				}

@@ -94,6 +94,9 @@ public class Joystick2 : SingletonScript<Joystick2> {
 		
 		stick.position = startPos;
 		visible = false;
+		// Update reads no touches while hidden, so a finger lifted then would stay engaged.
+		engagedFingerID = -1;
+		fingers.Clear();
 	}
 
 	void FingerDown (Finger finger) {
@@ -202,10 +205,9 @@ public class Joystick2 : SingletonScript<Joystick2> {
 		
 		if (finger.hitFiringDistance) {		
 			Player mainPlayer = SingletonScript<PlayerManager>.i.MainPlayer;
-			if (mainPlayer == null) return;
 			
 				
-			if (mainPlayer.IsShooting()) {
+			if (mainPlayer != null && mainPlayer.IsShooting()) {
 				float perfectTime = SingletonScript<AnimationManager>.i.perfectShotTime;
 				float maxOffset = SingletonScript<AnimationManager>.i.maxShotOffset;
 				

@@ -189,7 +189,8 @@ public class MissionsScreen : UIScreen
 
     public Coroutine ShowCompleted(MissionScreenPlacement placement)
     {
-        return StartCoroutine(ShowCompletedHelper(placement));
+        // Started by name so that Hide can stop it.
+        return StartCoroutine("ShowCompletedHelper", placement);
     }
 
     /// <summary>
@@ -248,7 +249,7 @@ public class MissionsScreen : UIScreen
 
     public override void Hide()
     {
-        StopCoroutine("ShowHelper");
+        StopCoroutine("ShowCompletedHelper");
         base.Hide();
     }
 }

@@ -35,8 +35,9 @@ public class FloatingPowerBar : SingletonScript<FloatingPowerBar>
 
     public void Show(Player player)
     {
-        // A second Show while a shot is tracked is ignored. shootingPlayer is cleared only after
-        // the fade in HideHelper, so a new shot cannot take the gauge until then.
+        // A second Show while a shot is tracked is ignored. shootingPlayer is cleared by an
+        // immediate Hide or after the fade in HideHelper, so a new shot cannot take the gauge
+        // until then.
         if (shootingPlayer != null)
         {
             return;
@@ -90,6 +91,7 @@ public class FloatingPowerBar : SingletonScript<FloatingPowerBar>
     {
         if (immediately)
         {
+            shootingPlayer = null;
             Utilityx.SetVisibility(transform, false);
             return;
         }

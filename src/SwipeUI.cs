@@ -96,5 +96,7 @@ public class SwipeUI : SingletonScript<SwipeUI> {
 
 	public void Hide() {
 		StopCoroutine("InputHelper");
+		// A swipe held at this point would otherwise leave the trail emitting.
+		trail.emit = false;
 	}
 }

@@ -129,6 +129,8 @@ public class TeamMatchScreen : UIScreen
 			yield return null;
 			
 		}
+		// The last loop frame ends short of the curve's end, so snap to the exact rest position.
+		t.localPosition = startPosition;
 		
 		
 	}

@@ -24,15 +24,16 @@ public class TextMeshWrapper : MonoBehaviour {
         int currLineLength = lineLength;
 
         while (currLineLength < textMesh.Text.Length) {
-            // When no space lies at or before the limit, no break is made and the limit moves on
-            // by lineLength.
-            int spaceIndex = textMesh.Text.LastIndexOf(" ", currLineLength);
+            // Only the lineLength characters up to the limit are searched, so the space kept after
+            // the last break is not found again. When none of them is a space, no break is made
+            // and the limit moves on by lineLength.
+            int spaceIndex = textMesh.Text.LastIndexOf(" ", currLineLength, lineLength);
             if (spaceIndex >= 0) {
                 // The space is kept after the break, so stripping newlines restores the text and
                 // rewrapping never stacks breaks. With lineLength 15, "the quick brown fox jumps"
                 // becomes "the quick brown\n fox jumps".
                 textMesh.Text = textMesh.Text.Substring(0, spaceIndex) + "\n" + textMesh.Text.Substring(spaceIndex, textMesh.Text.Length - spaceIndex);
-                currLineLength = spaceIndex;
+                currLineLength = spaceIndex + 1;
             }
 
             currLineLength += lineLength;

@@ -130,8 +130,9 @@ public class UIButton : MonoBehaviour
 	public virtual void InputDown()
 	{
 		// Colours are restored by renderer index in InputUp. If the child renderer count changes
-		// in between, nothing is restored and a message is logged.
-		if (saveColors) {
+		// in between, nothing is restored and a message is logged. A press calls this every frame
+		// it is held, so only its first frame saves them, before the pressed colour is set.
+		if (saveColors && !clicking) {
 			Renderer[] renderers = GetComponentsInChildren<Renderer>();
 			savedColors.Clear();
 			for(int i = 0 ; i < renderers.Length; i++) {

@@ -30,6 +30,8 @@ public class UIControllerButton : MonoBehaviour {
 	}
 	
 	public void Hide() {
+		// Ends a press in progress, which the stopped input loop could no longer release.
+		OnUp();
 		renderer.enabled = false;
 		StopCoroutine("HandleInput");
 		visible = false;
@@ -104,7 +106,7 @@ public class UIControllerButton : MonoBehaviour {
 	}
 	
 	public void OnUp () {
-		if (!acceptsInput) return;
+		// A press taken before a Disable still ends here, so it is not left held.
 		if (!clicking) return;
 		
 		mat.color = upEvent.color;

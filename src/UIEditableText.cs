@@ -27,6 +27,8 @@ public class UIEditableText : MonoBehaviour
 				collider.enabled = true;
 			} else {
 				StopAllCoroutines();		
+				// This also ends an open keyboard's helper, which would have cleared the flag.
+				inputtingText = false;
 				collider.enabled = false;
 			}
 		}

@@ -236,7 +236,8 @@ public class MenuJobsTests : EngineTestBase
 		Title("#Coins", 700, "#CurrentLevel", 5, "#SelectedBall", 1002);
 		Do("tap 3D Menus/Main/Store"); Shows("Menus/Store/Teams");
 		string plain = Stars(0), shoes = Stars(2);
-		Assert.Matches("[Bb]", plain);	// ball 1002 boosts shooting
+		Assert.Equal("FFb--", plain);	// 0.4 is two stars; ball 1002 boosts shooting by half a star
+		Assert.Equal("FF---", shoes);	// the player's own shoes don't boost dunking
 		Do("tap Menus/Store/Teams/Team 5");	// a better shooter
 		Assert.NotEqual(plain, Stars(0));
 		Do("tap Menus/Store/Teams/Switch");	// the teammate's shoes boost dunking more
@@ -287,6 +288,38 @@ public class MenuJobsTests : EngineTestBase
 		Do("tap Menus/Stats/Previous");
 		Sees("Menus/Stats/subheaderText", "CURRENT GAME");
 		Do("tap Menus/Stats/Done"); Shows("Pause");
+		NoErrors();
+	}
+	#endregion
+
+	#region In a game
+	[Fact]
+	public void InAGameTheHeaderShowsThePOWText_TheHiddenStickGivesNoInput_ControlsShownDuringTheirSlideDownStay()
+	{
+		Title();
+		Do("tap 3D Menus/Main/Single Player", "tap Menus/Arcade/Practice", "wait 8");
+		Controller c = Controller.i;
+		Assert.True(c.Visible && c.rightButton.Visible);
+		Assert.Contains("text HUD/Header/POW/POW Text", Look());
+
+		Vector3 p = Commands.CameraFor(c.joystick.stick.gameObject).WorldToScreenPoint(c.joystick.stick.position);
+		Engine.TouchDown(p.x, p.y);
+		Do("wait 0.1");
+		Engine.TouchMove(p.x + 60f, p.y);
+		Do("wait 0.2");
+		Assert.True(c.joystick.GetInput().x > 0.5f);
+		c.Hide(true);
+		Do("wait 0.2");
+		Assert.True(c.joystick.GetInput() == Vector2.zero, "input " + c.joystick.GetInput());
+		Engine.TouchUp();
+		c.Show(true);
+		Do("wait 0.5");
+
+		c.Hide(false);
+		Do("wait 0.1");
+		c.Show(false);
+		Do("wait 1");
+		Assert.True(c.Visible && c.leftButton.Visible && c.rightButton.Visible && c.joystick.active);
 		NoErrors();
 	}
 	#endregion

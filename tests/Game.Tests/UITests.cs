@@ -13,6 +13,8 @@ public class UITests : EngineTestBase
 		void Tapped(UIButton b) { Got.Add(new KeyValuePair<string, object>("Tapped", b)); }
 		void OnYes(Dialog d) { Got.Add(new KeyValuePair<string, object>("OnYes", d)); }
 		void OnNo(Dialog d) { Got.Add(new KeyValuePair<string, object>("OnNo", d)); }
+		void Down() { Got.Add(new KeyValuePair<string, object>("Down", null)); }
+		void Up() { Got.Add(new KeyValuePair<string, object>("Up", null)); }
 	}
 
 	#region Helpers
@@ -71,6 +73,13 @@ public class UITests : EngineTestBase
 		Renderer r = new GameObject("Painted", typeof(MeshRenderer)).renderer;
 		r.material.color = c;
 		return r;
+	}
+
+	static Transform Part(Transform parent, string name, params Type[] components)
+	{
+		Transform t = new GameObject(name, components).transform;
+		t.parent = parent;
+		return t;
 	}
 
 	static void Near(Vector3 want, Vector3 got) { Assert.True((want - got).magnitude < 1e-3f, "expected " + want + ", got " + got); }
@@ -155,6 +164,70 @@ public class UITests : EngineTestBase
 		Assert.False(plain);
 		Assert.Single(r.Got);
 	}
+
+	[Fact]
+	public void AButtonThatSavesItsColoursGetsThemBackAfterAPressHeldSeveralFrames()
+	{
+		Camera cam = UICamera();
+		UIButton b = Button(null, "Tinted", new Vector3(0f, 0f, 10f));
+		b.gameObject.AddComponent<MeshRenderer>().material.color = Color.green;
+		b.saveColors = true;
+		b.colors = new[] { Color.white, Color.grey };
+		b.Show();
+		Engine.Run(0.3f);
+		Tap(cam, b.transform.position);
+		Near(Color.green, b.renderer.material.color);
+	}
+
+	[Fact]
+	public void TheGameOverScreenAddsItsBonusesToTheScoreOnce_AlsoWhenHiddenDuringTheirDisplay()
+	{
+		CourtManager court = new GameObject("Court").AddComponent<CourtManager>();
+		BonusManager bonuses = new GameObject("Bonuses").AddComponent<BonusManager>();
+		GameOverUI ui = new GameObject("Game Over").AddComponent<GameOverUI>();
+		ui.headerTransform = Part(ui.transform, "Header");
+		ui.backgroundTransform = Part(ui.transform, "Background");
+		ui.scoreTransform = Part(ui.transform, "Score");
+		ui.scoreText = Part(ui.scoreTransform, "Score Text").gameObject.AddComponent<CCText>();
+		ui.bonusTransforms = new Transform[2];
+		for (int n = 0; n < 2; n++)
+		{
+			ui.bonusTransforms[n] = Part(ui.transform, "Bonus");
+			foreach (string text in new[] { "Score", "header" }) Part(ui.bonusTransforms[n], text, typeof(CCText));
+			Part(ui.bonusTransforms[n], "background", typeof(MeshRenderer));
+		}
+		bonuses.AddBonus("Chain", 50);
+		bonuses.AddBonus("Dunks", 25);
+		Engine.Step();
+
+		court.LeftScore = 100;
+		ui.Show();
+		Engine.Run(1.5f);	// both bonuses on screen, none flown to the score yet
+		ui.Hide();
+		Engine.Run(8f);
+		Assert.Equal(175, court.LeftScore);
+
+		court.LeftScore = 100;
+		ui.Show();
+		Engine.Run(10f);
+		Assert.Equal(175, court.LeftScore);
+		Assert.Equal("175", ui.scoreText.Text);
+	}
+
+	[Fact]
+	public void TheWrapperBreaksAtTheLastSpaceInEachLineOnce_AlsoBeforeALongWord()
+	{
+		CCText text = new GameObject("Text").AddComponent<CCText>();
+		text.Text = "a abcdefghijklmnopqrstuvwxyz";
+		// OnEnable wraps: on another thread, so a wrap that never ends fails here instead of hanging.
+		System.Threading.Tasks.Task wrap = System.Threading.Tasks.Task.Run(() => text.gameObject.AddComponent<TextMeshWrapper>());
+		Assert.True(wrap.Wait(5000), "the wrap never ended");
+		Assert.Equal("a\n abcdefghijklmnopqrstuvwxyz", text.Text);
+
+		text.Text = "the quick brown fox jumps";
+		text.GetComponent<TextMeshWrapper>().WrapText();
+		Assert.Equal("the quick brown\n fox jumps", text.Text);
+	}
 	#endregion
 
 	#region Input
@@ -175,6 +248,76 @@ public class UITests : EngineTestBase
 		Engine.Step();
 		Assert.False(Inputx.InputDownStart(0));
 		Assert.False(Inputx.InputDown());
+	}
+
+	[Fact]
+	public void AControllerButtonDisabledWhileHeldEndsThePressWhenLifted()
+	{
+		Camera cam = UICamera();
+		cam.tag = "ControllerCamera";
+		Receiver r = NewReceiver();
+		Transform t = Part(null, "Shoot", typeof(BoxCollider), typeof(MeshRenderer));
+		t.gameObject.layer = 28;
+		t.position = new Vector3(0f, 0f, 10f);
+		UIControllerButton b = t.gameObject.AddComponent<UIControllerButton>();
+		b.downEvent = new UIEventTarget { target = r.gameObject, message = "Down", color = Color.grey };
+		b.upEvent = new UIEventTarget { target = r.gameObject, message = "Up", color = Color.white };
+		b.Show();
+		b.Enable();
+		Vector3 p = cam.WorldToScreenPoint(t.position);
+		Engine.TouchDown(p.x, p.y);
+		Engine.Step(); Engine.Step();
+		b.Disable();
+		Engine.TouchUp();
+		Engine.Step(); Engine.Step();
+		Assert.False(b.Clicking());
+		Near(Color.white, b.renderer.material.color);
+
+		b.Enable();
+		Tap(cam, new Vector3(3f, 3f, 10f));	// a touch elsewhere sends nothing
+		Assert.Equal(new[] { "Down", "Up" }, r.Got.ConvertAll(g => g.Key));
+	}
+
+	[Fact]
+	public void TheSwipeJoystickTakesANewFingerAfterASwipeWithNoPlayerAndAfterOneLiftedWhileHidden()
+	{
+		Camera cam = UICamera();
+		new GameObject("Players").AddComponent<PlayerManager>();
+		Joystick2 js = new GameObject("Swipe Joystick").AddComponent<Joystick2>();
+		js.stick = Part(js.transform, "Stick");
+		js.ringPieces = new Transform[4];
+		for (int n = 0; n < 4; n++) js.ringPieces[n] = Part(js.transform, "Ring", typeof(MeshRenderer));
+		Engine.Step();
+		js.Show();
+
+		// A swipe far enough to fire, with no main player yet.
+		Engine.TouchDown(1000f, 100f); Engine.Step();
+		Engine.TouchMove(1000f, 300f); Engine.Step();
+		Engine.TouchUp(); Engine.Step(); Engine.Step();
+		Engine.TouchDown(900f, 200f); Engine.Step();
+		Near(cam.ScreenToWorldPoint(new Vector3(900f, 200f, 0f)), js.transform.position);
+
+		js.Hide();
+		Engine.TouchUp(); Engine.Step(); Engine.Step();
+		js.Show();
+		Engine.TouchDown(1200f, 50f); Engine.Step();
+		Near(cam.ScreenToWorldPoint(new Vector3(1200f, 50f, 0f)), js.transform.position);
+	}
+
+	[Fact]
+	public void ThePowerBarHiddenAtOnceDuringAShotShowsForTheNextOne()
+	{
+		CourtFixture f = new CourtFixture().Start();
+		new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+		FloatingPowerBar bar = new GameObject("Power Bar").AddComponent<FloatingPowerBar>();
+		bar.barTransform = Part(bar.transform, "Bar", typeof(MeshRenderer));
+		bar.bottomTransform = Part(bar.transform, "Bottom");
+		bar.topTransform = Part(bar.transform, "Top");
+		bar.Show(f.Main);
+		Engine.Step();
+		bar.Hide(true);
+		bar.Show(f.Mate);
+		Assert.True(bar.barTransform.renderer.enabled);
 	}
 	#endregion
 
