@@ -486,7 +486,7 @@ public class MetaTests : EngineTestBase
 		Assert.True(CurrencyManager.i.DoubleCoins);
 	}
 
-	#region Issue 20
+	#region Saved arrays, challenges, scores and effects
 
 	[Fact]
 	public void EachVisibleShoeIsListedOnce()
