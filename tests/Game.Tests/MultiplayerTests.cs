@@ -23,9 +23,9 @@ tap 3D Menus/Main/Multiplayer
 wait 1
 tap Menus/Multiplayer/Shootout
 look
-wait 3
+wait 4
 look
-wait 15
+wait 14
 look
 ";
 
