@@ -42,6 +42,7 @@ public class ConnectingUI : SingletonScript<ConnectingUI> {
   }
   
   public void Hide() {
+    // Cleared at once, so a connecting event during the 0.4 s slide-out shows the banner again.
     visible = false;
     StartCoroutine("HideHelper");
   }
@@ -50,9 +51,6 @@ public class ConnectingUI : SingletonScript<ConnectingUI> {
     SlideOut.SlideOutTransform(transform, 0.4f, Vector3.up*0.6f);
     yield return new WaitForSeconds(0.4f);
     Utilityx.SetVisibility(transform, false);
-    // visible is already false during the 0.4 s slide-out, so a connecting event in that window
-    // shows the banner again.
-    visible = false;
   }
   
   private void connectingEvent() {
