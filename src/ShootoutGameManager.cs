@@ -28,11 +28,11 @@ public class ShootoutGameManager : SingletonScript<ShootoutGameManager> {
 	
 	// Use this for initialization
 	void Start () {
-		Transform locitb = Court.current != null? Court.current.Location("Around The World Hotspots"): null;
+		Transform spots = Court.current != null? Court.current.Location("Around The World Hotspots"): null;
 		
 		List<Transform> children = new List<Transform>();
-		if (locitb) {
-			foreach (Transform child in locitb) {
+		if (spots) {
+			foreach (Transform child in spots) {
 				children.Add(child);
 			}
 
