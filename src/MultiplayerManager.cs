@@ -346,7 +346,7 @@ void Reset() {
     {
       if ( opponentReady == false ) {
         ByteStream packet = new ByteStream();
-        packet.Serialize( 1 );//1 is OPPONENT_READY (ID's start at 1, because 0 will be triggered by quitting, to mean any disconnection)
+        packet.Serialize( (int)PacketType.OPPONENT_READY );//1 is OPPONENT_READY (ID's start at 1, because 0 will be triggered by quitting, to mean any disconnection)
         packet.Serialize( handshakeSeed );
         packet.Serialize( Alias() );
         packet.Serialize( CharacterManager.i.SelectedCharacterID );
@@ -409,7 +409,7 @@ void Reset() {
     opponentConnected = true;
 
     ByteStream response = new ByteStream();
-    response.Serialize( 2 );//OPPONENT_READY_ACK is 2
+    response.Serialize( (int)PacketType.OPPONENT_READY_ACK );//OPPONENT_READY_ACK is 2
     response.Serialize( Alias() );
     response.Serialize( CharacterManager.i.SelectedCharacterID );
     response.Serialize( CharacterManager.i.ShoesOnCharacter( CharacterManager.i.SelectedCharacterID).id );
@@ -466,7 +466,7 @@ void Reset() {
         {
           ByteStream packet = new ByteStream();
           matchStartTime = NetworkTime.Time() + 4f;
-          packet.Serialize( 3 );//MATCH_START_TIME is 3
+          packet.Serialize( (int)PacketType.MATCH_START_TIME );//MATCH_START_TIME is 3
           packet.Serialize( matchStartTime );
 
           Debug.Log( matchStartTime + " " + NetworkTime.Time() );
@@ -504,7 +504,7 @@ void Reset() {
       Debug.Log(">>>>>>>>> Opponent (server) ready to begin match " + matchStartTime );
 
       ByteStream ready = new ByteStream();
-      ready.Serialize( 3 );
+      ready.Serialize( (int)PacketType.MATCH_START_TIME );
       SendPacket( ready.Bytes, true );
     }
     
@@ -888,7 +888,7 @@ void Reset() {
   {
     Debug.Log("leaving match");
     ByteStream packet = new ByteStream();
-    packet.Serialize( 0 );
+    packet.Serialize( (int)PacketType.DISCONNECT );
     SendPacket( packet.Bytes, true );
 
 #if UNITY_EDITOR
@@ -920,7 +920,7 @@ void Reset() {
     rematchReady = true;
 
     ByteStream packet = new ByteStream();
-    packet.Serialize( 6 );//6 is OPPONENT_WANTS_REMATCH
+    packet.Serialize( (int)PacketType.OPPONENT_WANTS_REMATCH );//6 is OPPONENT_WANTS_REMATCH
     SendPacket( packet.Bytes, true );
     float timer = 0f;
 
@@ -929,7 +929,7 @@ void Reset() {
       if( timer > 1f )
       {
         ByteStream packet2 = new ByteStream();
-        packet2.Serialize( 6 );//6 is OPPONENT_WANTS_REMATCH
+        packet2.Serialize( (int)PacketType.OPPONENT_WANTS_REMATCH );//6 is OPPONENT_WANTS_REMATCH
         SendPacket( packet2.Bytes, true );
         timer = 0f;
       }
