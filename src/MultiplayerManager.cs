@@ -846,7 +846,7 @@ void Reset() {
     if( !matchActive )
       return;
 
-    if(endReason == default(EndGameType)) {
+    if(endReason == EndGameType.GameClockExpired) {
       if(winner == PlayerManager.i.MainPlayer) {
         winnersName = Alias();
       } else {
@@ -876,8 +876,8 @@ void Reset() {
     int type = 0;
     packet.Deserialize( ref type );
 
-    if(type == 7) {
-      type = 5;
+    if(type == (int)EndGameType.Quit) {
+      type = (int)EndGameType.OpponentQuit;
     }
 
         GameManager.i.EndGame( (EndGameType)type, opponentPlayer );
