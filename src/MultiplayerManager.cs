@@ -692,9 +692,8 @@ void Reset() {
   [ContextMenu("Remote Score Test")]
   void RemoteScoreTest() {
     int pointValue = 10;
-    int shotType = 0;
     Player player = PlayerManager.i.PlayerForNum( opponentPlayer.PlayerNum );
-    CourtManager.i.Score( player, null, pointValue, (ShotType)shotType  );
+    CourtManager.i.Score( player, null, pointValue, ShotType.Normal  );
   }
 
   public void Score(ByteStream packet) {
