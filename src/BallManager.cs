@@ -89,7 +89,7 @@ public class BallManager : SingletonScript<BallManager> {
 			// the pool grows.
 			for(int i=0; i<poolSize; i++)
 			{
-				Ball ball=((Ball)Instantiate(orig));
+				Ball ball=Instantiate(orig);
 				ball.transform.parent=ballPool.transform;
 				// Sent before deactivating, so new balls start in the same state as returned ones.
 				ball.BroadcastMessage("OnDespawned",SendMessageOptions.DontRequireReceiver);

@@ -462,7 +462,7 @@ public class HotspotsGameManager : SingletonScript<HotspotsGameManager>
             if (SingletonScript<GameManager>.i.HotspotsGame) {
                 SingletonScript<LocalHighScoreManager>.i.ReportScore(SingletonScript<LocalHighScoreManager>.i.defaultName,SingletonScript<CourtManager>.i.LeftScore,string.Empty,"HOTSPOTS_SCORE");
                 if (SingletonScript<GameManager>.i.GameType == GameType.Hotspots)
-                    SingletonScript<LeaderboardManager>.i.ReportScore((long)SingletonScript<CourtManager>.i.OurScore(),0,"HOTSPOTS_SCORE");
+                    SingletonScript<LeaderboardManager>.i.ReportScore(SingletonScript<CourtManager>.i.OurScore(),0,"HOTSPOTS_SCORE");
 
                 SingletonScript<MissionManager>.i.Save();
                 SingletonScript<DunkRunway>.i.Hide();
