@@ -483,7 +483,7 @@ public partial class GameCamera : SingletonScript<GameCamera> {
         
         if (shotType == ShotType.Normal) {
             if (PlayerManager.i.MainPlayer == player && firstPersonView) {
-                SetFOV(46f);
+                SetFOV(firstPersonFOV);
                 FollowTransform = Utilityx.FindTransform(player.transform, "shoulder view");
                 SetState(State.FollowTransform);
             } else {
