@@ -269,7 +269,7 @@ public partial class GameCamera : SingletonScript<GameCamera> {
     }
 
     private IEnumerator EndGamePanHelper() {
-        Transform endTransform = PostGameScreen.i.endGameViewTransform;;
+        Transform endTransform = PostGameScreen.i.endGameViewTransform;
         
         SetState(State.Action, false);
 
