@@ -685,7 +685,7 @@ public class CourtManager : SingletonScript<CourtManager>
 		}
 		if (gm.HorseGame && SingletonScript<HORSEGameManager>.Exists())
 		{
-			return SingletonScript<HORSEGameManager>.i.gameTypeMP;
+			return SingletonScript<HORSEGameManager>.i.gameTimeMP;
 		}
 		if (gm.ModeUsesClock())
 		{

@@ -12,7 +12,7 @@ public class HORSEGameManager : SingletonScript<HORSEGameManager>
 	
 	private bool finishedTutorial;
 	
-	public float gameTypeMP = 30;
+	public float gameTimeMP = 30;
 	public float gameTime = 30;
 	
 	private List<Hotspot> hotspots = new List<Hotspot>();
