@@ -41,7 +41,7 @@ public class ShootoutBall : MonoBehaviour {
 			if (hotspot != null && !hotspot.isPowerup)
 				count++;
 		}
-		return count++;
+		return count;
 	}
 
 	public void Reset() {
@@ -68,8 +68,7 @@ public class ShootoutBall : MonoBehaviour {
 		return 10;
 	}
 	public int DunkPointWorth() {
-		int pts = 50;
-		return pts;
+		return 50;
 	}
 	
 	public void Score() {
