@@ -237,8 +237,8 @@ public class HotspotsGameManager : SingletonScript<HotspotsGameManager>
             Vector3 newSpotPos = positions[i];
 
             // Spawned at height 15 with a random yaw of 0–180 degrees.
-            GameObject currentScoreRing = (GameObject)Instantiate(prefab,new Vector3(newSpotPos.x,15,newSpotPos.z),Quaternion.Euler(0,UnityEngine.Random.Range(0f,180f),0));
-            hotspotObstacles.Add(currentScoreRing);
+            GameObject obstacle = (GameObject)Instantiate(prefab,new Vector3(newSpotPos.x,15,newSpotPos.z),Quaternion.Euler(0,UnityEngine.Random.Range(0f,180f),0));
+            hotspotObstacles.Add(obstacle);
             yield return new WaitForSeconds(0.3f);
         }
         yield return null;
