@@ -91,7 +91,7 @@ public class ShootoutGameManager : SingletonScript<ShootoutGameManager> {
 			highRange = 6;
 		}
 		
-		while (1 == 1) {
+		while (true) {
 			Player activePlayer = PlayerManager.i.MainPlayer;
 			
 			int spotNum = Random.Range(lowRange,highRange);
