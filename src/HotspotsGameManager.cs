@@ -237,8 +237,8 @@ public class HotspotsGameManager : SingletonScript<HotspotsGameManager>
             Vector3 newSpotPos = positions[i];
 
             // Spawned at height 15 with a random yaw of 0–180 degrees.
-            GameObject currentScoreRing = (GameObject)Instantiate(prefab,new Vector3(newSpotPos.x,15,newSpotPos.z),Quaternion.Euler(0,UnityEngine.Random.Range(0f,180f),0));
-            hotspotObstacles.Add(currentScoreRing);
+            GameObject obstacle = (GameObject)Instantiate(prefab,new Vector3(newSpotPos.x,15,newSpotPos.z),Quaternion.Euler(0,UnityEngine.Random.Range(0f,180f),0));
+            hotspotObstacles.Add(obstacle);
             yield return new WaitForSeconds(0.3f);
         }
         yield return null;
@@ -462,7 +462,7 @@ public class HotspotsGameManager : SingletonScript<HotspotsGameManager>
             if (SingletonScript<GameManager>.i.HotspotsGame) {
                 SingletonScript<LocalHighScoreManager>.i.ReportScore(SingletonScript<LocalHighScoreManager>.i.defaultName,SingletonScript<CourtManager>.i.LeftScore,string.Empty,"HOTSPOTS_SCORE");
                 if (SingletonScript<GameManager>.i.GameType == GameType.Hotspots)
-                    SingletonScript<LeaderboardManager>.i.ReportScore((long)SingletonScript<CourtManager>.i.OurScore(),0,"HOTSPOTS_SCORE");
+                    SingletonScript<LeaderboardManager>.i.ReportScore(SingletonScript<CourtManager>.i.OurScore(),0,"HOTSPOTS_SCORE");
 
                 SingletonScript<MissionManager>.i.Save();
                 SingletonScript<DunkRunway>.i.Hide();
