@@ -159,18 +159,18 @@ public class Joystick2 : SingletonScript<Joystick2> {
 				if (mainPlayer.IsDunking()) return;
 				
 				
-				SwipeDirection dir2 = SwipeDirection.Left;
+				SwipeDirection swipeDir = SwipeDirection.Left;
 				if (Mathf.Abs(xDistance) > firingDistance) {
-					if (xDistance > 0) dir2 = SwipeDirection.Right;
-					else dir2 = SwipeDirection.Left;
+					if (xDistance > 0) swipeDir = SwipeDirection.Right;
+					else swipeDir = SwipeDirection.Left;
 				} else {
-					if (yDistance > 0) dir2 = SwipeDirection.Up;
-					else dir2 = SwipeDirection.Down;
+					if (yDistance > 0) swipeDir = SwipeDirection.Up;
+					else swipeDir = SwipeDirection.Down;
 				}
 			
 
 
-				if (dir2 == SwipeDirection.Left || dir2 == SwipeDirection.Right) {
+				if (swipeDir == SwipeDirection.Left || swipeDir == SwipeDirection.Right) {
 					if (SingletonScript<PlayerManager>.i.TeamHasBall()) {
 						if (mainPlayer.HoldingBall && mainPlayer.CanPass())
 							mainPlayer.Pass();
@@ -180,21 +180,21 @@ public class Joystick2 : SingletonScript<Joystick2> {
 					} else {
 						if (mainPlayer.CanSteal()) mainPlayer.Steal(false);
 					}
-				} else if (dir2 == SwipeDirection.Up && mainPlayer.CanShoot()) {
+				} else if (swipeDir == SwipeDirection.Up && mainPlayer.CanShoot()) {
 					mainPlayer.ShootJump(Vector3.zero);
 					
-				} else if (dir2 == SwipeDirection.Down && mainPlayer.CanDunk(false)) {
+				} else if (swipeDir == SwipeDirection.Down && mainPlayer.CanDunk(false)) {
 					mainPlayer.Dunk(-1);
 					
-				} else if (dir2 == SwipeDirection.Up && mainPlayer.CanBlock()) {
+				} else if (swipeDir == SwipeDirection.Up && mainPlayer.CanBlock()) {
 					mainPlayer.Block(false);
 				}
 			
 				
 				// FinishHelper frees the finger at once. While shooting, the finger stays engaged
 				// so FingerUp can rate the release.
-				if (!mainPlayer.IsShooting()) StartCoroutine("FinishHelper", (int)dir2);
-				StartCoroutine("FadeOutRing", (int)dir2);
+				if (!mainPlayer.IsShooting()) StartCoroutine("FinishHelper", (int)swipeDir);
+				StartCoroutine("FadeOutRing", (int)swipeDir);
 				timeBetweenHitAndRelease = 0;
 			}
 		}
