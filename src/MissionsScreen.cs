@@ -92,14 +92,14 @@ public class MissionsScreen : UIScreen
 
         if (showPointsLeft)
         {
-            int missiongPointsLeft = SingletonScript<MissionManager>.i.GetPointsLeftForCurrentMission();
+            int missionPointsLeft = SingletonScript<MissionManager>.i.GetPointsLeftForCurrentMission();
 
             // A value of -1 means there is no remaining count to show.
-            if (missiongPointsLeft != -1)
+            if (missionPointsLeft != -1)
             {
                 foreach (CCText t in descriptionText)
                 {
-                    t.Text = t.Text + " " + missiongPointsLeft.ToString() + " to go.";                    
+                    t.Text = t.Text + " " + missionPointsLeft.ToString() + " to go.";                    
                 }
             }
         }
