@@ -53,7 +53,7 @@ public class LevelingScreen : SingletonScript<LevelingScreen> {
 	}
 	
 	public Coroutine Show(float levelAmount) {
-		SetVisibileBarSize(currentSize);
+		SetVisibleBarSize(currentSize);
 		return StartCoroutine(ShowHelper(levelAmount));
 	}
 	
@@ -106,7 +106,7 @@ public class LevelingScreen : SingletonScript<LevelingScreen> {
 		continueButton.Hide();
 	}
 	
-	void SetVisibileBarSize(float alpha) {
+	void SetVisibleBarSize(float alpha) {
 		headerBar.renderer.material.SetTextureOffset("_AlphaTex", new Vector2(headerBarRange.Lerp(alpha), 0f));
 		headerBarBlurred.renderer.material.SetTextureOffset("_AlphaTex", new Vector2(headerBarRange.Lerp(alpha), 0f));
 	}
@@ -144,7 +144,7 @@ public class LevelingScreen : SingletonScript<LevelingScreen> {
 			
 			// The pitch rises from 0.5 toward 1 as the bar fills.
 			audio.pitch = 0.5f + currentSize/2.0f;
-			SetVisibileBarSize(currentSize);
+			SetVisibleBarSize(currentSize);
 			yield return null;
 		}
 		
