@@ -52,7 +52,7 @@ public class FloatingDunkBar : SingletonScript<FloatingDunkBar> {
 		else if (GameManager.i.HotspotsGame) {
 			// The speed ramps with the round; e.g. round 6 gives 6/12 = 0.5 and a speed of 2.6,
 			// and round 12 onward gives the maximum 3.2.
-			barMovementSpeed = barMovementSpeedRange.Lerp(Mathf.Clamp01(((float)HotspotsGameManager.i.RoundNumber) / 12f));
+			barMovementSpeed = barMovementSpeedRange.Lerp(Mathf.Clamp01(HotspotsGameManager.i.RoundNumber / 12f));
 		}
 		else if (GameManager.i.AroundTheWorldGame || GameManager.i.ShootoutGame) {
 			// These modes pick only from the faster half of the range.
