@@ -193,7 +193,7 @@ public class ScratchOffItem : UIButton
 		}
 		
 		// With no vertices this is NaN, which never passes the threshold below.
-		percentageCleared = (float)cleared / total;
+		percentageCleared = cleared / total;
 		
 		clicking = false;
 		audio.Stop();
