@@ -29,15 +29,15 @@ public class DesaturateEffect : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Reuses m2Create while it still uses shader s, otherwise destroys it and builds a new one;
+	/// Reuses material while it still uses shader s, otherwise destroys it and builds a new one;
 	/// returns null when the shader is missing or unsupported.
 	/// </summary>
-	public Material CheckShaderAndCreateMaterial (Shader s, Material m2Create) {
-		if (m2Create && m2Create.shader == s) {
-			return m2Create;
+	public Material CheckShaderAndCreateMaterial (Shader s, Material material) {
+		if (material && material.shader == s) {
+			return material;
 		}
-		if (m2Create) {
-			DestroyImmediate (m2Create);
+		if (material) {
+			DestroyImmediate (material);
 		}
 		
 		if (!s) {
@@ -49,9 +49,9 @@ public class DesaturateEffect : MonoBehaviour {
 			return null;
 		}
 		else {
-			m2Create = new Material(s);
-			m2Create.hideFlags = HideFlags.DontSave;
-			return m2Create;
+			material = new Material(s);
+			material.hideFlags = HideFlags.DontSave;
+			return material;
 		}
 	}
 	
