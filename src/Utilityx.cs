@@ -27,15 +27,15 @@ public class Utilityx : MonoBehaviour
 	/// <summary>
 	/// Applies to trans and its whole subtree. Renderers are written only when their state differs.
 	/// </summary>
-	public static void SetVisibility(Transform trans, bool nenabled)
+	public static void SetVisibility(Transform trans, bool visible)
 	{
 		if(trans.renderer &&
-		   trans.renderer.enabled != nenabled) {
-			trans.renderer.enabled = nenabled;
+		   trans.renderer.enabled != visible) {
+			trans.renderer.enabled = visible;
 		}
 		
 		foreach (Transform child in trans) {
-			SetVisibility(child, nenabled); //and all of its children
+			SetVisibility(child, visible); //and all of its children
 		}
 	}
 	
