@@ -180,7 +180,7 @@ public class Utilityx : MonoBehaviour
 		// Destroy takes effect at the end of the frame, so the old component still exists when the
 		// new one is added.
 		UnityEngine.Object.Destroy(oldComponent);
-		return (T)g.AddComponent<T>();
+		return g.AddComponent<T>();
 	}
 
 	public static void RemoveComponent<T>(GameObject g) where T : Component
