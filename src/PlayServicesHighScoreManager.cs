@@ -90,9 +90,9 @@ public class PlayServicesHighScoreManager : SingletonScript<PlayServicesHighScor
 			yield return null;
 		}
 		
-		foreach( string lN in leaderboardNames)
+		foreach( string leaderboardName in leaderboardNames)
 		{
-			PlayGameServices.loadScoresForLeaderboard(lN, GPGLeaderboardTimeScope.AllTime, true, false);
+			PlayGameServices.loadScoresForLeaderboard(leaderboardName, GPGLeaderboardTimeScope.AllTime, true, false);
 			retrievingScoreboards++;
 		}
 		
@@ -137,9 +137,9 @@ public class PlayServicesHighScoreManager : SingletonScript<PlayServicesHighScor
 		}
 	}
 	
-	private void loadScoresFailed( string a, string b )
+	private void loadScoresFailed( string leaderboardId, string error )
 	{ 
-		UnityEngine.Debug.Log("loadScoresFailed: " + a + " " + b);
+		UnityEngine.Debug.Log("loadScoresFailed: " + leaderboardId + " " + error);
 		// A failed board counts down the pending requests as an empty reply does.
 		loadScoresSucceededEvent(new List<GPGScore>());
 	}
