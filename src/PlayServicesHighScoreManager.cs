@@ -159,12 +159,12 @@ public class PlayServicesHighScoreManager : SingletonScript<PlayServicesHighScor
 		if(playerScoreDict.ContainsKey(leaderboardName))
 			playerScore = playerScoreDict[leaderboardName];
 
-		List<GPGScore> allScorers = ScortedScores(scores, playerScore, true, maxCount);
+		List<GPGScore> allScorers = SortedScores(scores, playerScore, true, maxCount);
 
 		return allScorers;
 	}
 
-	public List<GPGScore> ScortedScores(List<GPGScore> friendScores, GPGScore playerScore, bool includePlayer, int maxCount)
+	public List<GPGScore> SortedScores(List<GPGScore> friendScores, GPGScore playerScore, bool includePlayer, int maxCount)
 	{
 		string playerId = PlayerId();
 		List<GPGScore> friendScoresWithoutPlayer = new List<GPGScore>();
