@@ -17,7 +17,6 @@ public class LightBurst : MonoBehaviour
         float dot = Vector3.Dot(-transform.forward, mainCamera.transform.forward);
         // Scale goes from 0 at dot 0.5 to 1.15 at dot 0 and below, e.g. dot 0.25 gives 0.575.
         float lerp = Mathf.InverseLerp(0.5f, 0f, dot) * 1.15f;
-        float ease = lerp; 
-        transform.localScale = startScale * ease;
+        transform.localScale = startScale * lerp;
     }
 }
