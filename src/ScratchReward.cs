@@ -72,7 +72,7 @@ public class ScratchReward : MonoBehaviour
 				quad1.renderer.material = quad.renderer.material;
 
 				// Added on every call, so calling Set twice stacks a second sway.
-				SwayRotation swayRotation = gameObject.AddComponent<SwayRotation>();
+				gameObject.AddComponent<SwayRotation>();
 				break;
 			}
 			case (ScratchRewardType.Ball):
