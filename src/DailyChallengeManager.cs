@@ -65,10 +65,10 @@ public class DailyChallengeManager : SingletonScript<DailyChallengeManager> {
     public void EndGame () {
     }
 
-    public void LogEvent (ChallengeEvent ach, string meta, int score) {
+    public void LogEvent (ChallengeEvent challengeEvent, string meta, int score) {
         if (currentChallenge == null || completedChallenge || !SingletonScript<GameManager>.i.ChallengeGame)
             return;
-        if (currentChallenge.targetEvent != ach)
+        if (currentChallenge.targetEvent != challengeEvent)
             return;
         // Points add up across calls within one game. Once the target is reached or passed, later
         // calls return early because the challenge is already complete.
