@@ -126,9 +126,7 @@ public class DailyChallengeManager : SingletonScript<DailyChallengeManager> {
         // last field of each row.
         string[] chalRows = data.Split(rowDelimiter);
         string[] fields;
-        int ind = 0;
         foreach (string row in chalRows) {
-            ind++;
             // Splitting into at most six fields keeps any extra commas inside the last column
             // instead of creating more columns.
             fields = row.Split(columnDelimiter, 6);
