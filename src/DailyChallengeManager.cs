@@ -29,7 +29,7 @@ public class DailyChallengeManager : SingletonScript<DailyChallengeManager> {
     private bool hasGottenChallenge = false;
     public int debugForceChallengeNum = -1;
 
-    private int currentMetadata = 0;
+    private int progress = 0;
 
     public static event Action<Challenge> completedChallengeEvent;
 
@@ -52,7 +52,7 @@ public class DailyChallengeManager : SingletonScript<DailyChallengeManager> {
 
     public void NewGame () {
         // Progress resets each game, but the completed flag carries over between games.
-        currentMetadata = 0;
+        progress = 0;
         // No current challenge, or a time limit of zero or less, runs the game with the clock off.
         if (currentChallenge != null && currentChallenge.timeLimit > 0) {
             SingletonScript<CourtManager>.i.GameClockActive = true;
@@ -72,8 +72,8 @@ public class DailyChallengeManager : SingletonScript<DailyChallengeManager> {
             return;
         // Points add up across calls within one game. Once the target is reached or passed, later
         // calls return early because the challenge is already complete.
-        currentMetadata += score;
-        if (currentMetadata >= currentChallenge.targetScore) {
+        progress += score;
+        if (progress >= currentChallenge.targetScore) {
             CompleteChallenge();
         }
     }
@@ -85,7 +85,7 @@ public class DailyChallengeManager : SingletonScript<DailyChallengeManager> {
             return -1;
         // Points left stay between 0 and 1000. With targetScore 10 and 12 points logged, this
         // returns 0, not -2.
-        return Mathf.Clamp(currentChallenge.targetScore - currentMetadata, 0, 1000);
+        return Mathf.Clamp(currentChallenge.targetScore - progress, 0, 1000);
     }
 
     private void CompleteChallenge () {
