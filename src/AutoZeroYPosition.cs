@@ -1,8 +1,5 @@
 using UnityEngine;
 
-using Linq = System.Linq.Enumerable;
-
-
 public class AutoZeroYPosition : MonoBehaviour
 {
     void Awake()
