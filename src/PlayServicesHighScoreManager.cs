@@ -90,9 +90,9 @@ public class PlayServicesHighScoreManager : SingletonScript<PlayServicesHighScor
 			yield return null;
 		}
 		
-		foreach( string lN in leaderboardNames)
+		foreach( string leaderboardName in leaderboardNames)
 		{
-			PlayGameServices.loadScoresForLeaderboard(lN, GPGLeaderboardTimeScope.AllTime, true, false);
+			PlayGameServices.loadScoresForLeaderboard(leaderboardName, GPGLeaderboardTimeScope.AllTime, true, false);
 			retrievingScoreboards++;
 		}
 		
@@ -137,9 +137,9 @@ public class PlayServicesHighScoreManager : SingletonScript<PlayServicesHighScor
 		}
 	}
 	
-	private void loadScoresFailed( string a, string b )
+	private void loadScoresFailed( string leaderboardId, string error )
 	{ 
-		UnityEngine.Debug.Log("loadScoresFailed: " + a + " " + b);
+		UnityEngine.Debug.Log("loadScoresFailed: " + leaderboardId + " " + error);
 		// A failed board counts down the pending requests as an empty reply does.
 		loadScoresSucceededEvent(new List<GPGScore>());
 	}
@@ -159,12 +159,12 @@ public class PlayServicesHighScoreManager : SingletonScript<PlayServicesHighScor
 		if(playerScoreDict.ContainsKey(leaderboardName))
 			playerScore = playerScoreDict[leaderboardName];
 
-		List<GPGScore> allScorers = ScortedScores(scores, playerScore, true, maxCount);
+		List<GPGScore> allScorers = SortedScores(scores, playerScore, true, maxCount);
 
 		return allScorers;
 	}
 
-	public List<GPGScore> ScortedScores(List<GPGScore> friendScores, GPGScore playerScore, bool includePlayer, int maxCount)
+	public List<GPGScore> SortedScores(List<GPGScore> friendScores, GPGScore playerScore, bool includePlayer, int maxCount)
 	{
 		string playerId = PlayerId();
 		List<GPGScore> friendScoresWithoutPlayer = new List<GPGScore>();
