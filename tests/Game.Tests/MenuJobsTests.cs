@@ -148,7 +148,7 @@ public class MenuJobsTests : EngineTestBase
 	static void Main_() { Shows("3D Menus/Main"); }
 	#endregion
 
-	#region 1. Title menus
+	#region Title menus
 	[Fact]
 	public void EveryTitleMenuOpensFromTheMainMenuAndBackButtonOrEscapeReturns()
 	{
@@ -194,7 +194,7 @@ public class MenuJobsTests : EngineTestBase
 	}
 	#endregion
 
-	#region 2-3. Store
+	#region Store
 	[Fact]
 	public void TheTeamsPageViewsSwitchesAndBuysTeams_RefusingShortCoinsAndTooLowALevel()
 	{
@@ -264,7 +264,7 @@ public class MenuJobsTests : EngineTestBase
 	}
 	#endregion
 
-	#region 4. Stats
+	#region Stats
 	[Fact]
 	public void TheStatsScreenShowsAllTimeFiguresAndResets_InAGameItSwitchesToThisGame()
 	{
@@ -324,7 +324,7 @@ public class MenuJobsTests : EngineTestBase
 	}
 	#endregion
 
-	#region 7. Launch notices, ads, SessionM
+	#region Launch notices, ads, SessionM
 	[Fact]
 	public void TheShootingUpdateShowsOnce_TheInterstitialShowsOnAMenuLaunch_TheSessionMPortalOpens()
 	{
@@ -348,7 +348,7 @@ public class MenuJobsTests : EngineTestBase
 	}
 	#endregion
 
-	#region 6. Rewards
+	#region Rewards
 	[Fact]
 	public void TheComeBackRewardAndTheLevelUpAfterAGameEachPayAScratchedCard()
 	{
@@ -375,7 +375,7 @@ public class MenuJobsTests : EngineTestBase
 	}
 	#endregion
 
-	#region 5. Missions
+	#region Missions
 	[Fact]
 	public void TheEndGameScreensButtonTogglesTheScoreboardAndTheMissionsScreen()
 	{

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 6 through the game's own code: the store screens' buy buttons and dialogs, the end of a
+/// Through the game's own code: the store screens' buy buttons and dialogs, the end of a
 /// Hotspots game, missions fed by the court's events, the scratch-off reward screen and the
 /// multiplayer packets as MultiplayerManager reads them.
 /// </summary>
