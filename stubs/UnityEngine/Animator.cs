@@ -167,7 +167,7 @@ namespace UnityEngine
 		{
 			if (state < 0) return new AnimatorStateInfo();
 			AnimatorControllerLayer l = m_Controller.layers[layer];
-			AnimatorControllerState s = l.states[state];
+			AnimatorState s = l.states[state];
 			return new AnimatorStateInfo(l.FullName(s), s.shortName, s.tag, s.length > 0f ? time / s.length : 0f, s.length, s.loop);
 		}
 
@@ -264,7 +264,7 @@ namespace UnityEngine
 			float dt = deltaTime * m_Speed;
 			for (int i = 0; i < m_Layers.Count && i < m_Controller.layers.Count; i++) StepLayer(i, dt);
 			for (int i = 0; i < m_Layers.Count && i < m_Controller.layers.Count; i++)
-				if (m_Controller.layers[i].ikPass && gameObject != null) gameObject.SendMessage("OnAnimatorIK", i, SendMessageOptions.DontRequireReceiver);
+				if (m_Controller.layers[i].iKPass && gameObject != null) gameObject.SendMessage("OnAnimatorIK", i, SendMessageOptions.DontRequireReceiver);
 		}
 
 		static void Enter(LayerRun r, int state)
@@ -284,7 +284,7 @@ namespace UnityEngine
 			r.transDuration = duration;
 		}
 
-		void Advance(AnimatorControllerState s, ref float time, ref bool fresh, float dt)
+		void Advance(AnimatorState s, ref float time, ref bool fresh, float dt)
 		{
 			float prev = time;
 			time += dt * s.speed;
@@ -311,9 +311,9 @@ namespace UnityEngine
 				r.next = -1;
 			}
 
-			AnimatorControllerState cur = l.states[r.current];
+			AnimatorState cur = l.states[r.current];
 			float normalized = cur.length > 0f ? r.time / cur.length : 1f;
-			foreach (AnimatorControllerTransition t in Ordered(l))
+			foreach (AnimatorStateTransition t in Ordered(l))
 			{
 				if (t.from != null && l.IndexOf(t.from) != r.current) continue;
 				int to = l.IndexOf(t.to);
@@ -329,13 +329,13 @@ namespace UnityEngine
 			if (!cur.loop && cur.returnToDefault && normalized >= 1f && r.current != def) Begin(r, def, l.returnDuration);
 		}
 
-		static IEnumerable<AnimatorControllerTransition> Ordered(AnimatorControllerLayer l)
+		static IEnumerable<AnimatorStateTransition> Ordered(AnimatorControllerLayer l)
 		{
-			foreach (AnimatorControllerTransition t in l.transitions.ToArray()) if (t.from == null) yield return t;
-			foreach (AnimatorControllerTransition t in l.transitions.ToArray()) if (t.from != null) yield return t;
+			foreach (AnimatorStateTransition t in l.transitions.ToArray()) if (t.from == null) yield return t;
+			foreach (AnimatorStateTransition t in l.transitions.ToArray()) if (t.from != null) yield return t;
 		}
 
-		bool Holds(AnimatorControllerTransition t)
+		bool Holds(AnimatorStateTransition t)
 		{
 			foreach (AnimatorCondition c in t.conditions)
 			{
@@ -355,7 +355,7 @@ namespace UnityEngine
 			return true;
 		}
 
-		void Consume(AnimatorControllerTransition t)
+		void Consume(AnimatorStateTransition t)
 		{
 			foreach (AnimatorCondition c in t.conditions)
 			{

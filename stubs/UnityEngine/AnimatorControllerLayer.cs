@@ -13,35 +13,35 @@ namespace UnityEngine
 		/// <summary>Seconds of the blend back to the default state when a non-looping clip ends.</summary>
 		public float returnDuration = 0.1f;
 		/// <summary>When true, the Animator sends OnAnimatorIK(layerIndex) to its object each frame.</summary>
-		public bool ikPass;
-		public List<AnimatorControllerState> states = new List<AnimatorControllerState>();
+		public bool iKPass;
+		public List<AnimatorState> states = new List<AnimatorState>();
 		/// <summary>Tried in order each frame, any-state transitions (from == null) first.</summary>
-		public List<AnimatorControllerTransition> transitions = new List<AnimatorControllerTransition>();
+		public List<AnimatorStateTransition> transitions = new List<AnimatorStateTransition>();
 
 		public AnimatorControllerLayer() { }
 		public AnimatorControllerLayer(string name) { this.name = name; }
 
-		public AnimatorControllerState AddState(string name, float length) { return AddState(name, length, false); }
-		public AnimatorControllerState AddState(string name, float length, bool loop)
+		public AnimatorState AddState(string name, float length) { return AddState(name, length, false); }
+		public AnimatorState AddState(string name, float length, bool loop)
 		{
-			AnimatorControllerState s = new AnimatorControllerState(name, length, loop);
+			AnimatorState s = new AnimatorState(name, length, loop);
 			states.Add(s);
 			return s;
 		}
 
-		public AnimatorControllerTransition AddTransition(string from, string to) { return AddTransition(from, to, 0.1f); }
-		public AnimatorControllerTransition AddTransition(string from, string to, float duration)
+		public AnimatorStateTransition AddTransition(string from, string to) { return AddTransition(from, to, 0.1f); }
+		public AnimatorStateTransition AddTransition(string from, string to, float duration)
 		{
-			AnimatorControllerTransition t = new AnimatorControllerTransition(from, to, duration);
+			AnimatorStateTransition t = new AnimatorStateTransition(from, to, duration);
 			transitions.Add(t);
 			return t;
 		}
 
-		public AnimatorControllerTransition AddAnyStateTransition(string to) { return AddTransition(null, to, 0.1f); }
-		public AnimatorControllerTransition AddAnyStateTransition(string to, float duration) { return AddTransition(null, to, duration); }
+		public AnimatorStateTransition AddAnyStateTransition(string to) { return AddTransition(null, to, 0.1f); }
+		public AnimatorStateTransition AddAnyStateTransition(string to, float duration) { return AddTransition(null, to, duration); }
 
 		/// <summary>"Layer.State" for a short name; a name with a dot is already full.</summary>
-		public string FullName(AnimatorControllerState s) { return s.name.IndexOf('.') >= 0 ? s.name : name + "." + s.name; }
+		public string FullName(AnimatorState s) { return s.name.IndexOf('.') >= 0 ? s.name : name + "." + s.name; }
 
 		/// <summary>Index of the state with that short or full name, or -1.</summary>
 		public int IndexOf(string stateName)

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class AnimatorControllerState
+	public class AnimatorState
 	{
 		/// <summary>Short name ("Shoot"), or a full name with a dot ("Dunks.Dunk Hang", "Score Taunts.1") used as is.</summary>
 		public string name;
@@ -17,14 +17,14 @@ namespace UnityEngine
 		/// <summary>Sent with SendMessage to the Animator's object when the state's time passes them.</summary>
 		public List<AnimationEvent> events = new List<AnimationEvent>();
 
-		public AnimatorControllerState() { }
-		public AnimatorControllerState(string name, float length, bool loop) { this.name = name; this.length = length; this.loop = loop; }
+		public AnimatorState() { }
+		public AnimatorState(string name, float length, bool loop) { this.name = name; this.length = length; this.loop = loop; }
 
 		public string shortName { get { int i = name.LastIndexOf('.'); return i < 0 ? name : name.Substring(i + 1); } }
 
 		/// <summary>Adds a timed event; the argument (string, float, int or Object) is optional.</summary>
-		public AnimatorControllerState AddEvent(float time, string functionName) { return AddEvent(time, functionName, null); }
-		public AnimatorControllerState AddEvent(float time, string functionName, object argument)
+		public AnimatorState AddEvent(float time, string functionName) { return AddEvent(time, functionName, null); }
+		public AnimatorState AddEvent(float time, string functionName, object argument)
 		{
 			AnimationEvent e = new AnimationEvent { time = time, functionName = functionName };
 			if (argument is string) e.stringParameter = (string)argument;
