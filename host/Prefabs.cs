@@ -59,35 +59,35 @@ namespace GameHost
 			foreach (string f in new[] { "Speed", "Direction" }) c.AddParameter(f, AnimatorControllerParameterType.Float);
 			foreach (string n in new[] { "Dunk", "Taunt", "Face", "Idle", "LandHang" }) c.AddParameter(n, AnimatorControllerParameterType.Int);
 
-			AnimatorControllerLayer b0 = c.AddLayer("Base Layer");
-			b0.defaultState = "Idle";
-			b0.AddState("Idle", 2f, true);
-			b0.AddState("Move Blend Tree", 1f, true);
-			b0.AddState("Shoot", 1.2f).AddEvent(0.8f, "ShootRelease");
-			b0.AddState("Block", 1f);
-			b0.AddState("Block Landing", 0.4f);
-			b0.AddState("Steal", 0.6f);
-			b0.AddState("Landing", 0.4f);
-			b0.AddState("Stunned", 1f);
-			b0.AddState("Jump Ball", 1f);
-			b0.AddState("Dunks.Dunk Blend Tree", 1f);
-			b0.AddState("Dunks.Dunk Hang", 1f);
-			b0.AddState("Dunks.Dunk Hang 0", 1f);
-			b0.AddTransition("Idle", "Move Blend Tree", 0.1f).WhenGreater("Speed", 0.1f);
-			b0.AddTransition("Move Blend Tree", "Idle", 0.1f).WhenLess("Speed", 0.1f);
-			b0.AddAnyStateTransition("Shoot", 0.05f).WhenTrue("Is Shooting").WhenFalse("Is Dunking");
-			b0.AddAnyStateTransition("Block", 0.05f).WhenTrue("Is Blocking");
-			b0.AddAnyStateTransition("Steal", 0.05f).WhenTrue("Is Stealing");
-			b0.AddAnyStateTransition("Stunned", 0.05f).WhenTrue("Is Stunned");
-			b0.AddAnyStateTransition("Jump Ball", 0.05f).WhenTrue("Is Jump Balling");
-			b0.AddTransition("Shoot", "Landing", 0.1f).AtExitTime(0.95f);
-			b0.AddTransition("Block", "Block Landing", 0.1f).AtExitTime(0.95f);
+			AnimatorControllerLayer baseLayer = c.AddLayer("Base Layer");
+			baseLayer.defaultState = "Idle";
+			baseLayer.AddState("Idle", 2f, true);
+			baseLayer.AddState("Move Blend Tree", 1f, true);
+			baseLayer.AddState("Shoot", 1.2f).AddEvent(0.8f, "ShootRelease");
+			baseLayer.AddState("Block", 1f);
+			baseLayer.AddState("Block Landing", 0.4f);
+			baseLayer.AddState("Steal", 0.6f);
+			baseLayer.AddState("Landing", 0.4f);
+			baseLayer.AddState("Stunned", 1f);
+			baseLayer.AddState("Jump Ball", 1f);
+			baseLayer.AddState("Dunks.Dunk Blend Tree", 1f);
+			baseLayer.AddState("Dunks.Dunk Hang", 1f);
+			baseLayer.AddState("Dunks.Dunk Hang 0", 1f);
+			baseLayer.AddTransition("Idle", "Move Blend Tree", 0.1f).WhenGreater("Speed", 0.1f);
+			baseLayer.AddTransition("Move Blend Tree", "Idle", 0.1f).WhenLess("Speed", 0.1f);
+			baseLayer.AddAnyStateTransition("Shoot", 0.05f).WhenTrue("Is Shooting").WhenFalse("Is Dunking");
+			baseLayer.AddAnyStateTransition("Block", 0.05f).WhenTrue("Is Blocking");
+			baseLayer.AddAnyStateTransition("Steal", 0.05f).WhenTrue("Is Stealing");
+			baseLayer.AddAnyStateTransition("Stunned", 0.05f).WhenTrue("Is Stunned");
+			baseLayer.AddAnyStateTransition("Jump Ball", 0.05f).WhenTrue("Is Jump Balling");
+			baseLayer.AddTransition("Shoot", "Landing", 0.1f).AtExitTime(0.95f);
+			baseLayer.AddTransition("Block", "Block Landing", 0.1f).AtExitTime(0.95f);
 			string[] dunks = CharacterData.DunkNames;
 			for (int i = 0; i < dunks.Length; i++)
 			{
 				string state = "Dunks." + dunks[i];
-				b0.AddState(state, 1.6f).AddEvent(0.9f, "DunkSlap").AddEvent(1.5f, "FinishedDunking");
-				b0.AddAnyStateTransition(state, 0.05f).WhenTrue("Is Dunking").WhenEquals("Dunk", i);
+				baseLayer.AddState(state, 1.6f).AddEvent(0.9f, "DunkSlap").AddEvent(1.5f, "FinishedDunking");
+				baseLayer.AddAnyStateTransition(state, 0.05f).WhenTrue("Is Dunking").WhenEquals("Dunk", i);
 			}
 
 			AnimatorControllerLayer shooting = c.AddLayer("Shooting Layer");
