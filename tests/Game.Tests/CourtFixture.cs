@@ -174,7 +174,7 @@ public sealed class CourtFixture
 		controller.AddLayer("Base Layer").AddState("Idle", 1f, true);
 		GameObject root = Engine.Prefab("Player", go =>
 		{
-			go.layer = 8;
+			go.layer = GameHost.Kit.PlayerLayer;
 			CharacterController cc = go.AddComponent<CharacterController>();
 			cc.center = new Vector3(0f, 3.5f, 0f);
 			cc.height = 7f;

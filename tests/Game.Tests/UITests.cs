@@ -257,7 +257,7 @@ public class UITests : EngineTestBase
 		cam.tag = "ControllerCamera";
 		Receiver r = NewReceiver();
 		Transform t = Part(null, "Shoot", typeof(BoxCollider), typeof(MeshRenderer));
-		t.gameObject.layer = 28;
+		t.gameObject.layer = GameHost.Kit.ControllerLayer;
 		t.position = new Vector3(0f, 0f, 10f);
 		UIControllerButton b = t.gameObject.AddComponent<UIControllerButton>();
 		b.downEvent = new UIEventTarget { target = r.gameObject, message = "Down", color = Color.grey };
