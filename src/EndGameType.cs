@@ -1,6 +1,6 @@
 /// <summary>
-/// Why a game ended. Sent over the network as an int: FinishedHotspots must be 2 (sent as a literal
-/// by HORSEGameManager), and a received Quit (7) is turned into OpponentQuit (5).
+/// Why a game ended. Sent over the network as an int: a received Quit (7) is turned into
+/// OpponentQuit (5).
 /// </summary>
 public enum EndGameType
 {

@@ -9,7 +9,7 @@ public class PlayerRing : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        // With no GameManager in the scene, or a GameManager whose game type is not Normal, the
+        // With no GameManager in the scene, or a GameManager whose game type is not Arcade, the
         // ring is removed.
         if (FindObjectOfType(typeof(GameManager)) == null)
         {
